@@ -1,0 +1,313 @@
+using UnityEngine;
+using UnityEngine.AI;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Brain of a hostile or friendly insect; it runs the shared state machine through an Insect_Core.
+/// </summary>
+public class Insect_Brain : Ant_Brain
+{
+    Insect_Core insect_core;
+    Carrying_Object carrying_object;
+
+    public bool is_prefab;
+    public bool is_friendly;
+    protected override void Start()
+    {
+        //Init Params
+
+        this.nav_agent = GetComponent<NavMeshAgent>();
+        this.carrying_object = GetComponent<Carrying_Object>();
+
+        if (this.animator == null)
+        {
+            this.animator = GetComponent<Animator_Object>();
+        }
+
+        this.insect_core = new Insect_Core(nav_agent, animator, terrain, this.gameObject, colony, this.render_obj);
+
+        this.ant_brain = GetComponent<Insect_Behaviour>();
+        this.ant_brain.init_ant_brain(this);
+
+        //==========  PARAM INIT =============
+        this.cast_change_timer = UnityEngine.Random.Range(300f, 350f);
+
+        // Toggling the agent makes Unity retry placing it on the NavMesh. This loops forever
+        // within Start if no NavMesh is nearby.
+        while (!nav_agent.isOnNavMesh) { nav_agent.enabled = false; nav_agent.enabled = true; }
+
+        this.reset_timer();
+
+    }
+
+
+    protected override void Update()
+    {
+        if (!this.is_prefab && this.is_updating)
+        {
+            if (this.state == __STATE_SLEEP_)
+            {
+                this.insect_core.perfom_stop();
+                update_state(this.state);
+            }
+            else
+            if (this.state == __STATE_IDLE_)
+            {
+                this.timer -= Time.deltaTime;
+
+                if (this.timer <= 0)
+                {
+                    this.insect_core.perfom_stop();
+                    update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_GO_TO_)
+            {
+                // Caste 0 wanders freely over the terrain; caste 1 moves between nest chambers
+                // along the NavMesh.
+                if (this.caste == 0)
+                {
+                    insect_core.perfom_walk();
+                    if (this.insect_core.walked == true)
+                    {
+                        update_state(this.state);
+                    }
+                }
+
+                if (this.caste == 1)
+                {
+                    this.insect_core.navigate_to_postion(this.current_destination, 4);
+                    if (this.insect_core.is_at_destiantion)
+                    {
+                        this.current_destination = this.pick_nest_chamber(0);
+                        update_state(this.state);
+                    }
+                }
+            }
+            else
+            if (this.state == __STATE_GO_TO_NEST_CHAMBER_)
+            {
+                // destiantion_list must not be empty here; each reached chamber is removed from
+                // the front of the list.
+                this.insect_core.navigate_to_postion(this.destiantion_list[0], 10);
+                if (insect_core.is_at_destiantion)
+                {
+                    this.destiantion_list.RemoveAt(0);
+                    this.update_state(state);
+                }
+            }
+            else
+            if (this.state == __STATE_GO_TO_OBJECT_)
+            {
+                this.insect_core.navigate_to_postion(this.current_destiantion_object.transform.position, 16);
+                // While follow_loop is set, the insect keeps chasing the object and never leaves
+                // this state by arriving.
+                if (!this.follow_loop)
+                {
+                    if (insect_core.is_at_destiantion)
+                    {
+                        update_state(this.state);
+                    }
+                }
+            }
+            else
+            if (this.state == __STATE_EAT_FOOD_)
+            {
+                this.timer -= Time.deltaTime;
+                this.animator.play("eat");
+                if (timer <= 0)
+                {
+                    insect_core.perfom_stop();
+                    this.timer = 0.7f;
+                    // Eating goes straight into grabbing after 0.7 s, so a piece is taken from the
+                    // food source.
+                    this.state = __STATE_GRAB_OBJECT_;
+                }
+            }
+            else
+            if (this.state == __STATE_ATTACK_ENEMY_)
+            {
+                insect_core.perform_attack(this.current_enemy);
+                if (this.insect_core.enemy_is_defeted)
+                {
+                    update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_ATTACK_ATTACK_OBJECT_)
+            {
+                insect_core.perform_attack(this.current_destiantion_object);
+                if (this.insect_core.enemy_is_defeted)
+                {
+                    update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_GRAB_OBJECT_)
+            {
+                insect_core.perfom_grab();
+                if (this.current_food_source != null)
+                {
+                    this.current_food_source.GetComponent<Food_Source>().eat_piece();
+
+                    this.current_object_in_mandibula = UnityEngine.Object.Instantiate(this.current_food_source.GetComponent<Food_Source>().food_piece);
+                    this.insect_core.take_object(this.current_object_in_mandibula, this.mandidel_transform);
+                }
+                update_state(this.state);
+            }
+            else
+            if (this.state == __STATE_RELEASE_OBJECT_)
+            {
+                insect_core.perfom_grab();
+                this.release_timer -= Time.deltaTime;
+                if (this.release_timer <= 0)
+                {
+                    insect_core.release_object(this.current_object_in_mandibula);
+                    update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_GO_HOME_)
+            {
+                // Home is a fixed world position rather than the colony's nest entrance.
+                insect_core.navigate_to_postion(new Vector3(468.92f, 121.207f, -11.495f), 16);
+                if (insect_core.is_at_destiantion)
+                {
+                    update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_LOOK_AT_POS_)
+            {
+                this.look_at_time -= Time.deltaTime;
+                if (this.look_at_time <= 0)
+                {
+                    insect_core.perfom_stop(); update_state(this.state);
+                }
+            }
+            else
+            if (this.state == __STATE_SET_PHEROMON_)
+            {
+                this.is_pheromon_set = true;
+                update_state(this.state);
+            }
+            else
+            if (this.state == __STATE_STOP_PHEROMON_)
+            {
+                this.is_pheromon_set = false;
+                update_state(this.state);
+            }
+            else
+            if (this.state == __STATE_FEED_LARVA_)
+            {
+                this.current_feed_target.GetComponent<Larva_Brain>().get_feed(1);
+                update_state(this.state);
+            }
+
+            // While a trail is active, a scent mark is dropped every 5 seconds.
+            if (this.is_pheromon_set)
+            {
+                pheromon_timer -= Time.deltaTime;
+                if (this.pheromon_timer <= 0)
+                {
+                    insect_core.set_pheromon(pheromon, this.transform.position, this.current_destiantion_object, 60);
+                    pheromon_timer = 5.0f;
+                }
+            }
+
+            this.cast_change_timer -= Time.deltaTime;
+            if (this.cast_change_timer <= 0)
+            {
+                this.decide_to_change_cast();
+                this.cast_change_timer = UnityEngine.Random.Range(300, 350);
+            }
+
+            this.update_params();
+        }
+        else if (!this.is_prefab)
+        {
+            // Once updating stops, the die animation is held.
+            this.animator.animate_string = "die";
+        }
+    }
+    public override void update_state(int st)
+    {
+        // Idle() is expected to queue states; if it leaves state_list empty, reading index 0
+        // throws.
+        if (this.state_list.Count == 0)
+        {
+            Idle();
+            state = this.state_list[0];
+        }
+        else
+        {
+            state = this.state_list[0];
+            this.state_list.RemoveAt(0);
+        }
+
+        // Resetting these makes the next navigation call set a new path instead of reporting the
+        // old arrival.
+        this.insect_core.is_at_destiantion = false;
+        this.insect_core.state_naviagte = 0;
+
+    }
+
+    protected override void update_params()
+    {
+        this.update_params_timer -= Time.deltaTime;
+        if (this.update_params_timer <= 0)
+        {
+            // Every update_params_time seconds water drops by 0.1 and energy and power drop by
+            // their loss rates, and then health is checked.
+            this.water_level -= 0.1f;
+            this.enegy_level -= this.enegy_loss_per_intervall;
+            this.power_level -= this.power_loss_per_intervall;
+            this.ant_brain.check_health_params();
+            this.update_params_timer = this.update_params_time;
+        }
+    }
+
+    protected override void OnTriggerEnter(Collider col)
+    {
+        if (!this.is_prefab && !this.is_friendly)
+        {
+            if (col.GetComponent<Food_Source>())
+            {
+                this.ant_brain.See_food(col.GetComponent<Food_Source>());
+            }
+            else
+            if (col.GetComponent<Ant_Brain>() && !col.GetComponent<Insect_Brain>() || col.GetComponent<Player_Brain>())
+            {
+                if (col.gameObject != null && this.ant_brain != null)
+                {
+                    this.ant_brain.Detect_enemy(col.gameObject);
+                }
+            }
+        }
+    }
+
+    public override void Die()
+    {
+        this.animator.animate_string = "die";
+        this.is_updating = false;
+        Debug.Log("Die");
+        // The body turns into a food source 2 seconds after death, which leaves time for the die
+        // animation.
+        StartCoroutine(became_food());
+    }
+    IEnumerator became_food()
+    {
+        yield return new WaitForSeconds(2f);
+        carrying_object.became_food_source();
+    }
+    protected override void OnCollisionEnter(Collision col)
+    {
+
+
+
+    }
+
+}
