@@ -8,6 +8,7 @@ using static AntData;
 public class Ant_Behaviour : MonoBehaviour
 {
     protected Ant_Brain a;
+    protected Ant_Brain ant { get { return a; } set { a = value; } }
     bool first_timer;
     protected bool look_for_pheromon;
     public virtual void init_ant_brain(Ant_Brain a)
@@ -279,7 +280,7 @@ public class Ant_Behaviour : MonoBehaviour
         a.caste_vgl = CASTE.worker;
         a.reset_brain();
         a.follow_loop = false;
-        a.feed_other_ant(  player,3f, player.transform.forward * 2.7f);
+        a.feed_other_ant(  player,3f, player.transform.forward * 2.7f, a.eat_time);
         a.Idle();
     }
 

@@ -11,6 +11,8 @@ using UnityEngine.AI;
 /// </summary>
 public class Ant_Brain : MonoBehaviour
 {
+    // retiered follows the last State, so no task code takes it.
+    public enum Life_Cycle { retiered = 24 }
     protected NavMeshAgent nav_agent;
     protected CapsuleCollider collider;
     public Animator_Object animator;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class Data_Manager : MonoBehaviour
 {
+    public enum game_mode { normal = 0, play_ground = 1 }
     public Player_Brain player;
     public AntColony colony;
     public Nest_Info nest;

@@ -14,6 +14,15 @@ public class Insect_Brain : Ant_Brain
 
     public bool is_prefab;
     public bool is_friendly;
+
+    // The insect runs the Ant_Brain methods it inherits, so its states are the State codes whose
+    // Ant_Brain branches do the same work.
+    const int __STATE_SLEEP_ = Game.State.stop, __STATE_IDLE_ = Game.State.idle, __STATE_GO_TO_ = Game.State.wander;
+    const int __STATE_GO_TO_NEST_CHAMBER_ = Game.State.navigate_to_place, __STATE_GO_TO_OBJECT_ = Game.State.navigate_to_living_object;
+    const int __STATE_EAT_FOOD_ = Game.State.eat, __STATE_ATTACK_ENEMY_ = Game.State.attack_enemy, __STATE_ATTACK_ATTACK_OBJECT_ = Game.State.dig;
+    const int __STATE_GRAB_OBJECT_ = Game.State.take_food_piece, __STATE_RELEASE_OBJECT_ = Game.State.release, __STATE_GO_HOME_ = Game.State.go_home;
+    const int __STATE_LOOK_AT_POS_ = Game.State.look_at_something, __STATE_SET_PHEROMON_ = Game.State.start_pheromon;
+    const int __STATE_STOP_PHEROMON_ = Game.State.stop_pheromon, __STATE_FEED_LARVA_ = Game.State.feed;
     protected override void Start()
     {
         //Init Params
