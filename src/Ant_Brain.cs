@@ -351,10 +351,9 @@ public class Ant_Brain : MonoBehaviour
                     grab_object_timer = grab_object_time;
 
                     eat_timer = eat_time;
-                    // Eating does not go through the queue: it switches straight to grab_mandibule
-                    // with a fresh grab timer. Any tasks already queued are only picked up after
-                    // the grab finishes.
-                    state = State.grab_mandibule;
+                    // Eating does not go through the queue: it switches straight to taking a piece of
+                    // the food source. Any tasks already queued are only picked up after that.
+                    state = State.take_food_piece;
                 }
 
             }

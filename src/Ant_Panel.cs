@@ -53,7 +53,6 @@ public class Ant_Panel : MonoBehaviour
         {
             float partol_radius = slider.value;
             player.focused_object.GetComponent<Ant_Brain>().call_for_partrol(partol_radius);
-            player.deactivate_InteractPanel();
         }
         else
         {

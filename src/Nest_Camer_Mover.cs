@@ -43,8 +43,13 @@ public class Nest_Camer_Mover : MonoBehaviour {
         screenCenterX = Screen.width * 0.6f;
         screenCenterY = Screen.height * 0.5f;
         build_panel.gameObject.SetActive (false);
-        StartCoroutine (cehck_sandbosmode ());
 
+    }
+
+    // Runs on every activation: the camera is switched off at the start of the scene, which stops
+    // the check, and the mode is read once the nest view is opened.
+    void OnEnable () {
+        StartCoroutine (cehck_sandbosmode ());
     }
 
     private IEnumerator cehck_sandbosmode () {

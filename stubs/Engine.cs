@@ -59,6 +59,7 @@ namespace UnityEngine
             foreach (RequireComponent r in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
                 if (c.go.GetComponent(r.type) == null) c.go.AddComponent(r.type);
             if (suspend_awake > 0) return;
+            if (c is Collider col) col.Sync();
             var mb = c as MonoBehaviour;
             if (mb == null || c.go.is_asset || !c.go.activeInHierarchy) return;
             if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
@@ -82,6 +83,7 @@ namespace UnityEngine
                 bool on = h.activeInHierarchy;
                 foreach (var c in h.components.ToList())
                 {
+                    if (on && c is Collider col) col.Sync();
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                     bool was = before.Contains(mb), now = IsLive(mb);
                     if (was && !now)

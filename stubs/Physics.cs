@@ -19,6 +19,13 @@ namespace UnityEngine
 
         internal bool Live { get { return enabled && !destroyed && !go.destroyed && !go.is_asset && go.activeInHierarchy; } }
 
+        // The pose the physics world knows: taken when the collider is added or activated and at
+        // every physics step, so queries made after a move in the same frame see the old pose.
+        internal Bounds pose;
+        internal bool has_pose;
+        internal virtual void Sync() { pose = bounds; has_pose = true; }
+        internal Bounds QueryBounds { get { if (!has_pose) Sync(); return pose; } }
+
         internal Bounds BoxToWorld(Vector3 center, Vector3 size)
         {
             var b = new Bounds(transform.TransformPoint(center - size * 0.5f), Vector3.zero);
@@ -34,7 +41,7 @@ namespace UnityEngine
         internal virtual bool Raycast(Ray ray, float max, out RaycastHit hit)
         {
             hit = default(RaycastHit);
-            var b = bounds;
+            var b = QueryBounds;
             if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > max) return false;
             var p = ray.GetPoint(d);
             var rel = p - b.center;
@@ -52,7 +59,7 @@ namespace UnityEngine
         {
             if (other is SphereCollider s && !(this is SphereCollider)) return s.Overlaps(this);
             if (other is TerrainCollider t) return t.Overlaps(this);
-            return bounds.Intersects(other.bounds);
+            return QueryBounds.Intersects(other.QueryBounds);
         }
     }
 
@@ -80,19 +87,23 @@ namespace UnityEngine
             get { var s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); }
         }
         public override Bounds bounds { get { return new Bounds(WorldCenter, Vector3.one * (2 * WorldRadius)); } }
+        Vector3 pose_center;
+        float pose_radius;
+        internal override void Sync() { base.Sync(); pose_center = WorldCenter; pose_radius = WorldRadius; }
 
         internal override bool Overlaps(Collider other)
         {
-            if (other is SphereCollider s) return Vector3.Distance(WorldCenter, s.WorldCenter) <= WorldRadius + s.WorldRadius;
+            if (!has_pose) Sync();
+            if (other is SphereCollider s) { if (!s.has_pose) s.Sync(); return Vector3.Distance(pose_center, s.pose_center) <= pose_radius + s.pose_radius; }
             if (other is TerrainCollider t) return t.Overlaps(this);
-            var c = WorldCenter;
-            return Vector3.Distance(other.bounds.ClosestPoint(c), c) <= WorldRadius;
+            return Vector3.Distance(other.QueryBounds.ClosestPoint(pose_center), pose_center) <= pose_radius;
         }
 
         internal override bool Raycast(Ray ray, float max, out RaycastHit hit)
         {
             hit = default(RaycastHit);
-            Vector3 c = WorldCenter; float r = WorldRadius;
+            if (!has_pose) Sync();
+            Vector3 c = pose_center; float r = pose_radius;
             Vector3 oc = ray.origin - c;
             if (oc.sqrMagnitude <= r * r) return false;
             float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - r * r);
@@ -141,7 +152,7 @@ namespace UnityEngine
         internal override bool Overlaps(Collider other)
         {
             if (other is TerrainCollider) return false;
-            var b = other.bounds;
+            var b = other.QueryBounds;
             return Within(b.center) && b.min.y <= Terrain.SampleHeight(b.center);
         }
         internal override bool Raycast(Ray ray, float max, out RaycastHit hit)
@@ -289,7 +300,7 @@ namespace UnityEngine
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
         {
             var box = new Bounds(center, halfExtents * 2);
-            return LiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(box)).ToArray();
+            return LiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.QueryBounds.Intersects(box)).ToArray();
         }
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
         {
@@ -301,9 +312,10 @@ namespace UnityEngine
         internal static void Simulate()
         {
             var cols = LiveColliders();
+            foreach (var c in cols) c.Sync();
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
-            var boxes = cols.Select(c => c.bounds).ToArray();
+            var boxes = cols.Select(c => c.pose).ToArray();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
