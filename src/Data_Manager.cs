@@ -146,8 +146,8 @@ public class Data_Manager : MonoBehaviour
                     if(type == "l")
                     {
                         // Larva fields five and six are growth and food, in the order save_game
-                        // writes them.
-                        generator.generate_larvas(1, new Vector3(pos_x,pos_y, pos_z), float.Parse(a[4]), float.Parse(a[5]));
+                        // writes them; generate_larvas takes food before growth.
+                        generator.generate_larvas(1, new Vector3(pos_x,pos_y, pos_z), float.Parse(a[5]), float.Parse(a[4]));
                     }
 
                     if(type == "f")
