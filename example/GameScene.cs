@@ -56,6 +56,7 @@ public static partial class Scenes
         label.AddComponent<Text>();
         GameObject dirtFx = G.Go("Dirt_Effect");
         dirtFx.AddComponent<CFX_AutoStopLoopedEffect>();
+        dirtFx.AddComponent<CFX_Demo_Translate>(); // the pack's drift, turned off when the dust stops
         dirtFx.AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 5;
         GameObject acidFx = G.Go("Acid_Effect");
         acidFx.AddComponent<ParticleSystem>();
@@ -208,6 +209,7 @@ public static partial class Scenes
         {
             Camer_Layer_Controller layers = c.AddComponent<Camer_Layer_Controller>();
             layers.player = player; layers.skybox = new Material();
+            c.GetComponent<Camera>().cullingMask = ~(1 << 8); // trails (layer 8) hidden until "Show trails"
         }
 
         // ---- the player: one ant with three bodies ----
@@ -255,7 +257,8 @@ public static partial class Scenes
         premium.is_premium = false; premium.player = player;
         GameObject probe = G.Go("Debug_Probe"); // debugging aids, off
         probe.AddComponent<normal_vector>().enabled = false;
-        probe.AddComponent<CheckOverlap>().enabled = false;
+        CheckOverlap overlap = probe.AddComponent<CheckOverlap>();
+        overlap.m_LayerMask = LayerMask.GetMask("ants"); overlap.enabled = false;
 
         Build_Panel BuildPanel(string name, GameObject parent, UnityAction close)
         {
@@ -320,6 +323,8 @@ public static partial class Scenes
         G.Button("Save_Button", hud, "Save & exit", ui.show_save_diag);
         G.Button("Shop_Button", hud, "Shop", ui.show_buy_panel);
         premium.skippbuild_btn = G.Button("Skip_Build_Button", hud, "Skip digging", premium.clicked).gameObject;
+        G.Button("Interstitial_Ad_Button", hud, "Ad", premium.show_intersitial);
+        G.Button("Skip_Ad_Button", hud, "Watch ad", premium.skip_show_ad);
         brain.txt_build_progress = G.Text("Build_Progress_Text", hud, "");
         brain.Enemey_txt = G.Text("Enemy_Info", hud, "Enemy").gameObject;
         brain.bar = G.Go("Enemy_Health_Bar", brain.Enemey_txt).AddComponent<Image>();

@@ -803,8 +803,8 @@ public class Ant_Brain : MonoBehaviour
     }
 
     /// <summary>
-    /// state = -1 matches no branch in Update, so the ant does nothing until a caller queues a task
-    /// and calls update_state.
+    /// The stop state pops the next queued task on the following Update, so callers that queue
+    /// tasks after a reset without calling stop still get them run.
     /// </summary>
     public void reset_brain()
     {
@@ -816,7 +816,7 @@ public class Ant_Brain : MonoBehaviour
             Destroy(current_object_in_mandibula);
         }
 
-        state = -1; 
+        state = State.stop;
         state_list = new List<int>();
 
 
@@ -1033,8 +1033,8 @@ public class Ant_Brain : MonoBehaviour
     public void grab_object(GameObject obj)
     {
         grab_object_timer = grab_object_time;
-        current_destiantion_object = obj;
-        state_list.Add(State.take_food_piece);
+        current_object_in_mandibula = obj;
+        state_list.Add(State.grab_mandibule);
 
 
     }

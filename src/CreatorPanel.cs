@@ -78,14 +78,11 @@ public class CreatorPanel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Males are created from the queen prefab with caste 1.
-    /// </summary>
     public void add_male()
     {
         if (cam_mover.current_marker != null)
         {
-            var new_ant = Instantiate(loader.pregab_queen);
+            var new_ant = Instantiate(loader.prefab_male);
             new_ant.GetComponent<Ant_Brain>().caste = 1;
             new_ant.transform.position = cam_mover.current_marker.transform.position;
             colony.male_ant.Add(new_ant.GetComponent<Ant_Brain>());
