@@ -21,10 +21,10 @@ public class Ant_Behaviour : MonoBehaviour
         if(a.caste == a.caste_vgl)
         {
 
-            // The first Idle call of a matching-caste ant always walks around; later calls of a
-            // free ant rest 30 to 60 seconds nine times in ten, and an ant with queued orders
-            // walks around after them.
-            if (first_timer && !a.is_busy())
+            // The first Idle call of a matching-caste ant always walks around; later calls with
+            // nothing queued rest 30 to 60 seconds nine times in ten, and an ant with queued
+            // orders (even while it wanders) walks around after them.
+            if (first_timer && a.state_list.Count == 0)
             {
 
                 if (Random.Range(0f, 1f) <= 0.9f)

@@ -851,6 +851,7 @@ public class Ant_Brain : MonoBehaviour
     public void unfollow(GameObject player)
     {
         follow_loop = false;
+        is_following_player = false;
     }
     public void is_called_to_feed_player(GameObject player)
     {
@@ -1157,8 +1158,15 @@ public class Ant_Brain : MonoBehaviour
         state_list.Add(State.walk_around);
     }
 
+    /// <summary>
+    /// The ant stops, plays its die clip and is removed once it has played; the colony lists keep
+    /// the destroyed entry, which compares equal to null.
+    /// </summary>
     public virtual void Die()
     {
+        is_updating = false;
+        animator.play("die");
+        Destroy(gameObject, 2f);
     }
 
     public void Sleep(float sleep_time)
