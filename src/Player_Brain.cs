@@ -1043,7 +1043,7 @@ public class Player_Brain : MonoBehaviour
         yield return new WaitForSeconds(i);
         mover.is_stop = false;
         GameObject obj = Instantiate(egg_prefab);
-
+        obj.GetComponent<Egg>().is_prefab = false;
         obj.transform.position = animator_queen.transform.transform.position;
 
     }

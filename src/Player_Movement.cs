@@ -35,7 +35,7 @@ public class Player_Movement : MonoBehaviour {
     public Vector3 loacl_scale;
 	public bool fly_down_ok;
 
-    void BindPlayerAxes( float x, float y, TouchControlsKit.ETouchPhase tPhase ) { MoveCharacter(x,y); }
+    void BindPlayerAxes( float x, float y, TouchControlsKit.ETouchPhase tPhase ) { MoveCharacter(y,x); }
 
     public void GetPlayerAxes(float x, float y, TouchControlsKit.ETouchPhase tPhase)
     {
@@ -43,7 +43,7 @@ public class Player_Movement : MonoBehaviour {
         // binding or through polling in FixedUpdate.
         if( axesInputType != AxesInputType.Broadcasting) return;
 
-		MoveCharacter(x,y);
+		MoveCharacter(y,x);
     }
 
 	// Use this for initialization
