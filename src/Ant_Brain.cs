@@ -1033,9 +1033,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void grab_object(GameObject obj)
     {
-        grab_object_timer = grab_object_time;
-        current_object_in_mandibula = obj;
-        state_list.Add(State.grab_mandibule);
+        get_grabbale_object(obj);
 
 
     }
