@@ -8,9 +8,7 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float radius = 0.5f;
-        public float stoppingDistance;
         public bool updateUpAxis = true;
-        public bool updateRotation = true;
         bool stopped;
         Vector3 goal;
         bool has_goal;
@@ -19,8 +17,6 @@ namespace UnityEngine.AI
         public bool isStopped { get { return stopped; } set { stopped = value; } }
         public Vector3 destination { get { return has_goal ? goal : transform.position; } set { SetDestination(value); } }
         public Vector3 steeringTarget { get { return has_goal ? goal : transform.position; } }
-        public bool hasPath { get { return has_goal; } }
-        public float remainingDistance { get { return has_goal ? Vector3.Distance(transform.position, goal) : 0; } }
 
         public bool SetDestination(Vector3 target)
         {

@@ -18,12 +18,11 @@ namespace UnityEngine
         internal static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         internal static int active_scene = -1, pending_load = -1;
         internal static double time, fixed_time, fixed_accum;
-        internal static int frame_count;
         static int suspend_awake;
         static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static void Register(GameObject g) { g.in_scene = true; objects.Add(g); }
+        internal static void Register(GameObject g) { objects.Add(g); }
 
         internal static IEnumerable<GameObject> SceneObjects()
         {
@@ -125,7 +124,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(mb, args.Length == 0 ? null : args);
-                if (r is IEnumerator e && name == "Start") StartCoroutine(mb, e, null);
+                if (r is IEnumerator e && name == "Start") StartCoroutine(mb, e);
                 return r;
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException); }
@@ -145,9 +144,9 @@ namespace UnityEngine
         }
 
         // ---- coroutines ---------------------------------------------------------------------
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { routine = routine, owner = owner, method = method };
+            var co = new Coroutine { routine = routine, owner = owner };
             owner.coroutines.Add(co);
             coroutines.Add(co);
             Step(co);
@@ -164,7 +163,7 @@ namespace UnityEngine
             co.waiting_for = null;
             if (y is WaitForSeconds w) co.wake_time = (float)(time + w.seconds);
             else if (y is Coroutine other) co.waiting_for = other;
-            else if (y is IEnumerator nested) co.waiting_for = StartCoroutine(co.owner, nested, null);
+            else if (y is IEnumerator nested) co.waiting_for = StartCoroutine(co.owner, nested);
             else co.wake_time = (float)time + 1e-6f;
         }
 
@@ -366,7 +365,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             float dt = Host.FrameTime;
-            frame_count++;
             time += dt;
             Time.deltaTime = dt;
             foreach (var mb in LiveScripts()) if (IsLive(mb)) EnsureStarted(mb);
@@ -408,7 +406,6 @@ namespace UnityEngine
             destroy_queue.Clear();
             active_scene = pending_load = -1;
             time = fixed_time = fixed_accum = 0;
-            frame_count = 0;
             Time.deltaTime = Host.FrameTime;
             Input.Reset();
             TouchControlsKit.TCKInput.Reset();

@@ -5,12 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Escape, Return, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A, D, S, W, Q, E, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6 }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -43,7 +42,7 @@ namespace UnityEngine
 
 namespace TouchControlsKit
 {
-    public enum ETouchPhase { NoTouch, Began, Moved, Stationary, Ended }
+    public enum ETouchPhase { NoTouch, Moved }
 
     public static class TCKInput
     {

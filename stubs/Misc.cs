@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
         public bool isVisible { get { return enabled && !destroyed && go.activeInHierarchy && !go.is_asset; } }
     }
     public class MeshRenderer : Renderer { }
@@ -17,23 +16,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         internal Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public string current_state = "";
-        public float speed = 1;
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void Play(string stateName) { current_state = stateName; }
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying = true;
         public int stopCount;
-        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; stopCount++; }
         public void Stop(bool withChildren) { Stop(); }
     }
@@ -42,7 +32,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 }
 

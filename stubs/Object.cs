@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -29,11 +28,9 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -47,7 +44,6 @@ namespace UnityEngine
         internal bool active_self = true;
         internal bool is_asset;
         internal bool keep_on_load;
-        internal bool in_scene;
         public string tag = "Untagged";
         public int layer;
 
@@ -117,17 +113,11 @@ namespace UnityEngine
         {
             return Engine.Hierarchy(this).SelectMany(g => g.GetComponents<T>()).ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string t)
-        {
-            return Engine.SceneObjects().FirstOrDefault(g => g.tag == t && g.activeInHierarchy);
-        }
-        public static GameObject FindGameObjectWithTag(string t) { return FindWithTag(t); }
         public static GameObject[] FindGameObjectsWithTag(string t)
         {
             return Engine.SceneObjects().Where(g => g.tag == t && g.activeInHierarchy).ToArray();
@@ -142,11 +132,7 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() where T : class { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
-        public bool CompareTag(string t) { return go.tag == t; }
     }
 
     public class Behaviour : Component
@@ -171,15 +157,12 @@ namespace UnityEngine
         internal bool awoken, started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.FindMethod(GetType(), methodName);
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(string methodName) { foreach (var c in coroutines) if (c.method == methodName) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -188,7 +171,6 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
-        internal string method;
         internal bool done;
         internal float wake_time;
         internal Coroutine waiting_for;
@@ -202,7 +184,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { internal Type type; public RequireComponent(Type type) { this.type = type; } }
 }

@@ -8,14 +8,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
     public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
         public abstract Bounds bounds { get; }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         internal bool Live { get { return enabled && !destroyed && !go.destroyed && !go.is_asset && go.activeInHierarchy; } }
 
@@ -73,7 +72,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public bool convex;
         public override Bounds bounds { get { return BoxToWorld(Vector3.zero, size); } }
     }
 
@@ -190,14 +188,12 @@ namespace UnityEngine
         public float height = 2f;
         public float skinWidth = 0.08f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
         public override Bounds bounds { get { return BoxToWorld(center, new Vector3(2 * radius, Mathf.Max(height, 2 * radius), 2 * radius)); } }
 
         // Moves the transform and stops it on the ground below (terrain or a solid collider).
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             float half = Mathf.Max(height, 2 * radius) / 2 * Mathf.Abs(transform.lossyScale.y);
             Vector3 c = transform.TransformPoint(center);
             isGrounded = false;
@@ -219,16 +215,10 @@ namespace UnityEngine
     {
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1;
-        public Vector3 velocity;
-        public bool detectCollisions = true;
     }
 
     public class Collision
     {
-        public Collider collider;
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct RaycastHit
@@ -238,13 +228,11 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static List<Collider> LiveColliders()
@@ -268,10 +256,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers, true, null, out _);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers, true, null, out hitInfo);
@@ -283,10 +267,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return RaycastAll(new Ray(origin, direction), maxDistance, layerMask, true, null, out hitInfo);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers, true, null, out hitInfo);
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -301,10 +281,6 @@ namespace UnityEngine
         {
             var box = new Bounds(center, halfExtents * 2);
             return LiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.QueryBounds.Intersects(box)).ToArray();
-        }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
-        {
-            return OverlapBox(center, halfExtents, orientation, AllLayers);
         }
 
         // One physics step: sends OnTriggerEnter to the scripts on both objects of each pair that
@@ -358,7 +334,6 @@ namespace UnityEngine
         public float basemapDistance = 1000;
         public float treeDistance = 5000;
         public float treeBillboardDistance = 50;
-        public float heightmapPixelError = 5;
         public bool drawTreesAndFoliage = true;
         public float SampleHeight(Vector3 worldPosition)
         {
@@ -370,11 +345,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
         public int cullingMask = -1;
         public RenderTexture targetTexture;
-        public float depth;
 
         public static Camera main
         {

@@ -13,19 +13,13 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float time { get { return (float)Engine.time; } }
         public static float fixedTime { get { return (float)Engine.fixed_time; } }
-        public static int frameCount { get { return Engine.frame_count; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogWarning(object message, Object context) { Log(message); }
-        public static void LogError(object message) { Log(message); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Gizmos
@@ -34,7 +28,7 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
-    public enum SystemLanguage { English, German, French, Spanish, Italian, Unknown }
+    public enum SystemLanguage { English, German }
 
     public static class Application
     {
@@ -77,13 +71,11 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int v) { Values[key] = v.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         public static void SetFloat(string key, float v) { Values[key] = v.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
-        public static void SetString(string key, string v) { Values[key] = v; }
         public static int GetInt(string key, int d = 0) { return Values.TryGetValue(key, out var s) && int.TryParse(s, out var v) ? v : d; }
         public static float GetFloat(string key, float d = 0)
         {
             return Values.TryGetValue(key, out var s) && float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : d;
         }
-        public static string GetString(string key, string d = "") { return Values.TryGetValue(key, out var s) ? s : d; }
         public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value)); }
     }
 
@@ -92,7 +84,6 @@ namespace UnityEngine
         static int level = 3;
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
         public static int currentLevel { get { return level; } set { level = value; } }
     }
 
@@ -110,11 +101,9 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
         public static int NameToLayer(string name) { return Array.IndexOf(Host.LayerNames, name); }
-        public static string LayerToName(int layer) { return Host.LayerNames[layer] ?? ""; }
         public static int GetMask(params string[] names)
         {
             int m = 0;
@@ -142,6 +131,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.active_scene }; }
-        public static void LoadScene(int index) { Application.LoadLevel(index); }
     }
 }

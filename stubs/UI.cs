@@ -17,7 +17,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
@@ -39,8 +38,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg)
         {
             foreach (var c in calls.ToArray())
@@ -70,7 +67,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -137,7 +133,6 @@ namespace UnityEngine.UI
         }
         public void ClearOptions() { options.Clear(); current = 0; }
         public void AddOptions(List<string> names) { foreach (var n in names) options.Add(new OptionData(n)); }
-        public void RefreshShownValue() { }
     }
 
 }
