@@ -466,6 +466,9 @@ namespace UnityEngine
         public static bool Click(UI.Button b)
         {
             if (b == null || !b.isActiveAndEnabled || !b.interactable) return false;
+            // A canvas that is switched off shows nothing, so its buttons cannot be reached.
+            for (var t = b.transform; t != null; t = t.parent)
+                if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
             b.onClick.Invoke();
             return true;
         }
