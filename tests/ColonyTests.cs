@@ -70,7 +70,7 @@ public class ColonyTests : GameTest
         }
         Assert.All(c.fouragier_ant, a => Assert.Equal(0, a.caste));
         Assert.All(c.nest_ant, a => Assert.Equal((1, true), (a.caste, a.name.Contains("worker"))));
-        Ant_Queen_Brain q = Assert.Single(Host.SceneObjects().Select(g => g.GetComponent<Ant_Queen_Brain>()).Where(b => b != null));
+        Ant_Queen_Brain q = Assert.Single(Host.SceneObjects().Select(g => g.GetComponent<Ant_Queen_Brain>()), b => b != null);
         Assert.Same(c.ant_queen, q.gameObject);
         Assert.Equal(At("Nest_Center"), q.transform.position);
         Assert.False(q.is_winged || q.wing.activeSelf);
