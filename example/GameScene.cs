@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Events;
@@ -459,65 +458,9 @@ public static partial class Scenes
     }
 }
 
-/// <summary>Small builders for the game scene's objects.</summary>
-file static class G
+/// <summary>The game scene's templates.</summary>
+static partial class G
 {
-    public static GameObject Go(string name, GameObject parent = null, Vector3 pos = default)
-    {
-        GameObject go = new GameObject(name);
-        if (parent == null) go.transform.position = pos;
-        else { go.transform.SetParent(parent.transform, false); go.transform.localPosition = pos; }
-        return go;
-    }
-
-    public static GameObject Canvas(string name)
-    {
-        GameObject go = Go(name);
-        go.AddComponent<Canvas>();
-        return go;
-    }
-
-    public static GameObject Panel(string name, GameObject parent)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<Image>();
-        return go;
-    }
-
-    public static Text Text(string name, GameObject parent, string text)
-    {
-        Text t = Go(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    /// <summary>A button (Image + Button) whose child 0 is its Text "Label".</summary>
-    public static Button Button(string name, GameObject parent, string label, UnityAction onClick)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<Image>();
-        Button b = go.AddComponent<Button>();
-        Text("Label", go, label);
-        if (onClick != null) b.onClick.AddListener(onClick);
-        return b;
-    }
-
-    public static Text Label(Button b) { return b.transform.GetChild(0).GetComponent<Text>(); }
-
-    public static Slider Slider(string name, GameObject parent, float min, float max, float value)
-    {
-        Slider s = Go(name, parent).AddComponent<Slider>();
-        s.minValue = min; s.maxValue = max; s.value = value;
-        return s;
-    }
-
-    public static Dropdown Dropdown(string name, GameObject parent, params string[] options)
-    {
-        Dropdown d = Go(name, parent).AddComponent<Dropdown>();
-        d.AddOptions(new List<string>(options));
-        return d;
-    }
-
     public static GameObject Pheromone(string name)
     {
         GameObject g = Go(name);
@@ -543,11 +486,5 @@ file static class G
         o.icon = g.AddComponent<Image>();
         if (o.is_food) g.AddComponent<Food>();
         return g;
-    }
-
-    /// <summary>Sets a private serialized field, as the scene file does.</summary>
-    public static void SetPrivate(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
     }
 }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>Scene 0, the main menu: the objects that the scene file would hold, and their wiring.</summary>
@@ -8,92 +6,99 @@ public static partial class Scenes
 {
     static void BuildMenu()
     {
-        GameObject camera = MenuUi.Go("MainCamera", null);
+        GameObject camera = G.Go("MainCamera", null);
         camera.AddComponent<Camera>();
         camera.tag = "MainCamera";
 
         // Scripts (Game_Info and Admanager are created by OnDestroyManager, not here).
-        UI_Controller ui = MenuUi.Go("UI_Controller", null).AddComponent<UI_Controller>();
-        Scene_Manager sm = MenuUi.Go("Scene_Manager", null).AddComponent<Scene_Manager>();
-        Data_Manager data = MenuUi.Go("Data_Manager", null).AddComponent<Data_Manager>();
+        UI_Controller ui = G.Go("UI_Controller", null).AddComponent<UI_Controller>();
+        Scene_Manager sm = G.Go("Scene_Manager", null).AddComponent<Scene_Manager>();
+        Data_Manager data = G.Go("Data_Manager", null).AddComponent<Data_Manager>();
         data.save_game_name = "menu";
-        OnDestroyManager odm = MenuUi.Go("OnDestroyManager", null).AddComponent<OnDestroyManager>();
-        MenuCommands commands = MenuUi.Go("MenuCommands", null).AddComponent<MenuCommands>();
+        OnDestroyManager odm = G.Go("OnDestroyManager", null).AddComponent<OnDestroyManager>();
+        MenuCommands commands = G.Go("MenuCommands", null).AddComponent<MenuCommands>();
 
         // Main menu canvas (Scene_Manager.player_camvs).
-        GameObject menu = MenuUi.Go("MenuCanvas", null);
+        GameObject menu = G.Go("MenuCanvas", null);
         Canvas menuCanvas = menu.AddComponent<Canvas>();
 
-        GameObject start = MenuUi.Panel("StartPanel", menu, "Ant Colony - main menu");
-        MenuUi.Button("PlayButton", start, "Play", ui.show_game_save_panel);
-        MenuUi.Button("SettingsButton", start, "Settings", ui.show_settings_panel);
-        MenuUi.Button("AboutButton", start, "About", ui.show_about_panel);
-        MenuUi.Button("ShopButton", start, "Unlock species", ui.show_buy_panel);
-        MenuUi.Button("QuitButton", start, "Quit", ui.Quit);
+        GameObject start = G.Panel("StartPanel", menu, "Ant Colony - main menu");
+        G.Button("PlayButton", start, "Play", ui.show_game_save_panel);
+        G.Button("SettingsButton", start, "Settings", ui.show_settings_panel);
+        G.Button("AboutButton", start, "About", ui.show_about_panel);
+        G.Button("ShopButton", start, "Unlock species", ui.show_buy_panel);
+        G.Button("QuitButton", start, "Quit", ui.Quit);
 
-        GameObject saves = MenuUi.Panel("SavesPanel", menu, "Saved colonies");
-        GameObject content = MenuUi.Go("SavesContent", saves);
-        GameObject template = MenuUi.Button("SaveButton", content, "save name", null);
+        GameObject saves = G.Panel("SavesPanel", menu, "Saved colonies");
+        GameObject content = G.Go("SavesContent", saves);
+        GameObject template = G.Button("SaveButton", content, "save name", null).gameObject;
         template.AddComponent<Select_Save>().ui = ui;
-        Text selected = MenuUi.Text("SelectedGameText", saves, "No colony selected");
-        Text saveName = MenuUi.Text("SaveNameText", saves, "");
-        Button play = MenuUi.Button("PlaySaveButton", saves, "Play colony", sm.load_new_scene).GetComponent<Button>();
+        Text selected = G.Text("SelectedGameText", saves, "No colony selected");
+        Text saveName = G.Text("SaveNameText", saves, "");
+        Button play = G.Button("PlaySaveButton", saves, "Play colony", sm.load_new_scene);
         play.interactable = false;
-        MenuUi.Button("DeleteSaveButton", saves, "Delete colony", ui.delete_selected_save_game);
-        MenuUi.Button("NewColonyButton", saves, "New colony", ui.show_new_game);
-        MenuUi.Button("SavesBackButton", saves, "Back", ui.show_start_panel);
+        G.Button("DeleteSaveButton", saves, "Delete colony", ui.delete_selected_save_game);
+        G.Button("NewColonyButton", saves, "New colony", ui.show_new_game);
+        G.Button("SavesBackButton", saves, "Back", ui.show_start_panel);
 
-        GameObject newGame = MenuUi.Panel("NewGamePanel", menu, "New colony: type a name, pick mode and size");
-        Text nameInput = MenuUi.Text("NameInput", newGame, "");
-        Dropdown mode = MenuUi.Dropdown("ModeDropdown", newGame, "Normal", "Sandbox");
+        GameObject newGame = G.Panel("NewGamePanel", menu, "New colony: type a name, pick mode and size");
+        Text nameInput = G.Text("NameInput", newGame, "");
+        Dropdown mode = G.Dropdown("ModeDropdown", newGame, "Normal", "Sandbox");
         mode.onValueChanged.AddListener(v => ui.changeMode(mode));
-        Dropdown size = MenuUi.Dropdown("SizeDropdown", newGame, "Small", "Medium", "Large", "Huge");
+        Dropdown size = G.Dropdown("SizeDropdown", newGame, "Small", "Medium", "Large", "Huge");
         size.onValueChanged.AddListener(v => ui.changeMode2(size));
-        MenuUi.Button("NewGameButton", newGame, "Start colony", ui.start_saved_game);
-        MenuUi.Button("NewGameBackButton", newGame, "Back", ui.show_start_panel);
+        G.Button("NewGameButton", newGame, "Start colony", ui.start_saved_game);
+        G.Button("NewGameBackButton", newGame, "Back", ui.show_start_panel);
 
-        GameObject settings = MenuUi.Panel("SettingsPanel", menu, "Settings");
-        MenuUi.Button("SettingsBackButton", settings, "Back", ui.show_start_panel);
-        MenuUi.Button("ExitButton", settings, "Exit game", commands.QuitGame);
+        GameObject settings = G.Panel("SettingsPanel", menu, "Settings");
+        G.Button("SettingsBackButton", settings, "Back", ui.show_start_panel);
+        G.Button("ExitButton", settings, "Exit game", commands.QuitGame);
 
-        GameObject about = MenuUi.Panel("AboutPanel", menu, "About: an ant colony simulation");
-        GameObject link = MenuUi.Button("WebsiteLink", about, "", null);
-        OnlineLink online = link.AddComponent<OnlineLink>();
+        GameObject about = G.Panel("AboutPanel", menu, "About: an ant colony simulation");
+        Button link = G.Button("WebsiteLink", about, "", null);
+        OnlineLink online = link.gameObject.AddComponent<OnlineLink>();
         online.url = "https://example.com/antcolony";
-        link.GetComponent<Button>().onClick.AddListener(online.clicked_btn);
-        MenuUi.Button("AboutBackButton", about, "Back", ui.show_about_panel);
+        link.onClick.AddListener(online.clicked_btn);
+        G.Button("AboutBackButton", about, "Back", ui.show_about_panel);
 
         // Species selector canvas (Scene_Manager.selector_canvas), hidden by Scene_Manager.Start.
-        GameObject sel = MenuUi.Go("SelectorCanvas", null);
+        GameObject sel = G.Go("SelectorCanvas", null);
         Canvas selCanvas = sel.AddComponent<Canvas>();
-        MenuUi.Text("SelectorTitle", sel, "Choose your species");
-        Ant_Selector selector = MenuUi.Go("AntSelector", sel).AddComponent<Ant_Selector>();
-        selector.txt_ant_name = MenuUi.Text("AntNameText", sel, "");
+        G.Text("SelectorTitle", sel, "Choose your species");
+        Ant_Selector selector = G.Go("AntSelector", sel).AddComponent<Ant_Selector>();
+        selector.txt_ant_name = G.Text("AntNameText", sel, "");
         for (int i = 0; i < Species.Length; i++)
         {
-            selector.ant_list.Add(MenuUi.Go("SpeciesModel" + i, selector.gameObject));
+            selector.ant_list.Add(G.Go("SpeciesModel" + i, selector.gameObject));
             selector.ant_list_name.Add(Species[i]);
         }
-        MenuUi.Button("PrevAntButton", sel, "<", selector.prev);
-        MenuUi.Button("NextAntButton", sel, ">", selector.next);
-        MenuUi.Button("GoButton", sel, "Go", sm.load_secene_final);
-        MenuUi.Button("BackButton", sel, "Back", sm.back);
+        G.Button("PrevAntButton", sel, "<", selector.prev);
+        G.Button("NextAntButton", sel, ">", selector.next);
+        G.Button("GoButton", sel, "Go", sm.load_secene_final);
+        G.Button("BackButton", sel, "Back", sm.back);
 
         // Dialogs over both canvases.
-        GameObject popups = MenuUi.Go("PopupCanvas", null);
+        void BuyButton(string name, GameObject parent, string label, string url)
+        {
+            Button b = G.Button(name, parent, label, null);
+            Buyer buyer = b.gameObject.AddComponent<Buyer>();
+            buyer.url = url;
+            b.onClick.AddListener(buyer.clicked);
+        }
+        GameObject popups = G.Go("PopupCanvas", null);
         popups.AddComponent<Canvas>();
-        GameObject ad = MenuUi.Panel("AdPopup", popups, "Allow personalised ads?");
-        MenuUi.Button("AdYesButton", ad, "Yes", odm.yesad);
-        MenuUi.Button("AdNoButton", ad, "No", odm.noad);
-        GameObject buy = MenuUi.Panel("BuyPanel", popups, "This species is part of the full game");
-        MenuUi.Buyer("BuyButton", buy, "Buy full game", "https://example.com/antcolony/buy");
-        MenuUi.Button("BuyCloseButton", buy, "Close", ui.show_buy_panel);
-        GameObject buy2 = MenuUi.Panel("BuyPanel2", popups, "Sandbox mode is part of the full game");
-        MenuUi.Buyer("BuyPremiumButton", buy2, "Buy full game", "https://example.com/antcolony/buy");
-        MenuUi.Button("BuyPanel2CloseButton", buy2, "Close", ui.show_buy_panel2);
-        GameObject infoBox = MenuUi.Panel("InfoBox", popups, "Please type a name for your colony");
-        MenuUi.Button("InfoBoxOkButton", infoBox, "OK", () => infoBox.SetActive(false));
-        GameObject load = MenuUi.Panel("LoadScreen", popups, "Loading...");
+        GameObject ad = G.Panel("AdPopup", popups, "Allow personalised ads?");
+        G.Button("AdYesButton", ad, "Yes", odm.yesad);
+        G.Button("AdNoButton", ad, "No", odm.noad);
+        GameObject buy = G.Panel("BuyPanel", popups, "This species is part of the full game");
+        BuyButton("BuyButton", buy, "Buy full game", "https://example.com/antcolony/buy");
+        G.Button("BuyCloseButton", buy, "Close", ui.show_buy_panel);
+        GameObject buy2 = G.Panel("BuyPanel2", popups, "Sandbox mode is part of the full game");
+        BuyButton("BuyPremiumButton", buy2, "Buy full game", "https://example.com/antcolony/buy");
+        G.Button("BuyPanel2CloseButton", buy2, "Close", ui.show_buy_panel2);
+        GameObject infoBox = G.Panel("InfoBox", popups, "Please type a name for your colony");
+        G.Button("InfoBoxOkButton", infoBox, "OK", () => infoBox.SetActive(false));
+        GameObject load = G.Panel("LoadScreen", popups, "Loading...");
 
         ui.data = data; ui.scene_manager = sm;
         ui.save_games_panel = saves; ui.new_game_panel = newGame; ui.start_panel = start;
@@ -106,59 +111,5 @@ public static partial class Scenes
         sm.selector = selector; sm.data = data; sm.ui = ui;
 
         odm.Adpopup = ad; odm.scene_manager = sm; odm.ui_comtroler = ui;
-    }
-}
-
-file static class MenuUi
-{
-    public static GameObject Go(string name, GameObject parent)
-    {
-        GameObject go = new GameObject();
-        go.name = name;
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    public static Text Text(string name, GameObject parent, string text)
-    {
-        Text t = Go(name, parent).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    /// <summary>A panel with its title as a Text child named panel + "Title".</summary>
-    public static GameObject Panel(string name, GameObject parent, string title)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<Image>();
-        Text(name + "Title", go, title);
-        return go;
-    }
-
-    /// <summary>A button (Image + Button) whose child 0 is a Text named "Label".</summary>
-    public static GameObject Button(string name, GameObject parent, string label, UnityAction onClick)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<Image>();
-        Button b = go.AddComponent<Button>();
-        Text("Label", go, label);
-        if (onClick != null) b.onClick.AddListener(onClick);
-        return go;
-    }
-
-    public static void Buyer(string name, GameObject parent, string label, string url)
-    {
-        GameObject go = Button(name, parent, label, null);
-        Buyer buyer = go.AddComponent<Buyer>();
-        buyer.url = url;
-        go.GetComponent<Button>().onClick.AddListener(buyer.clicked);
-    }
-
-    public static Dropdown Dropdown(string name, GameObject parent, params string[] options)
-    {
-        Dropdown d = Go(name, parent).AddComponent<Dropdown>();
-        d.ClearOptions();
-        d.AddOptions(new List<string>(options));
-        return d;
     }
 }
