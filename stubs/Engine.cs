@@ -283,10 +283,9 @@ namespace UnityEngine
                 bool engine_fields = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (f.IsLiteral || f.IsInitOnly && !engine_fields) continue;
+                    if (f.IsLiteral || f.IsInitOnly) continue;
                     bool serialized = engine_fields || (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
                     if (!serialized || !(engine_type || engine_fields || Serializable(f.FieldType))) continue;
-                    if (f.IsInitOnly) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

@@ -239,8 +239,7 @@ namespace UnityEngine
         {
             var list = new List<Collider>();
             foreach (var g in Engine.objects)
-                if (!g.destroyed && !g.is_asset && g.activeInHierarchy)
-                    foreach (var c in g.components) if (c is Collider col && col.enabled) list.Add(col);
+                foreach (var c in g.components) if (c is Collider col && col.Live) list.Add(col);
             return list;
         }
 
