@@ -1240,6 +1240,15 @@ public class Ant_Brain : MonoBehaviour
 
             }
 
+            // A free ant meeting a dead insect hands itself to the load and waits the 4 s until
+            // the load holds it; the load then gives it the carrying task.
+            else if (col.GetComponent<Carrying_Object>() && col.GetComponent<Carrying_Object>().is_carring && !is_busy())
+            {
+                stop();
+                wait(4f);
+                col.GetComponent<Carrying_Object>().ant_for_carrying_approches(gameObject, colony.nest_entrance_pos);
+            }
+
             else if (col.GetComponent<Pheromon>())
             {
                 ant_brain.Detect_pheromon(col.GetComponent<Pheromon>());

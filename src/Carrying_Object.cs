@@ -164,14 +164,15 @@ public class Carrying_Object : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits 4 s, then parents the ant to the body and paths to the given position. Every new ant
-    /// also resets the destination.
+    /// Waits 4 s, then parents the ant to the body, gives it its carrying task and paths to the
+    /// given position. Every new ant also resets the destination.
     /// </summary>
     IEnumerator stick_ant_to_body(GameObject ant, Vector3 position)
     {
         yield return new WaitForSeconds(4.0f);
         ant.transform.SetParent(gameObject.transform);
         carryier_ant.Add(ant);
+        ant.GetComponent<Ant_Brain>().carrying_food_to_nest(gameObject);
 
         current_destination = position;
         nav_agent.enabled = true;

@@ -296,22 +296,26 @@ public class ColonyTests : GameTest
         Carrying_Object load = w.GetComponent<Carrying_Object>();
         Assert.True(load.is_carring && w.GetComponent<SphereCollider>().radius == 1);
 
-        Ant_Brain b1 = Free(1), b2 = Free(2);
-        Vector3 goal = w.transform.position + new Vector3(0, 0, -8);
-        load.ant_for_carrying_approches(b1.gameObject, goal);
+        // Free ants that walk into the load hand themselves to it and, 4 s later, carry it to the
+        // nest entrance, faster the more they are; there it becomes food that foragers take in.
+        List<Ant_Brain> free = Colony.fouragier_ant.Where(x => !x.is_busy() && x != a).ToList();
+        Ant_Brain b1 = free[0], b2 = free[1];
+        b1.transform.position = w.transform.position + new Vector3(2, 0, 0);
         Wait(4.1f);
+        Assert.Equal(new[] { b1.gameObject }, load.carryier_ant);
         Assert.Equal(0.2f, load.nav_agent.speed, 4);
-        load.ant_for_carrying_approches(b2.gameObject, goal);
-        b1.carrying_food_to_nest(w);
+        b2.transform.position = w.transform.position + new Vector3(-2, 0, 0);
         Wait(4.1f);
-        Assert.Equal(0.4f, load.nav_agent.speed, 4);
+        Assert.Contains(b2.gameObject, load.carryier_ant);
+        Assert.Equal(load.carryier_ant.Count * 0.2f, load.nav_agent.speed, 4);
         Assert.Equal(State.cary, b1.state);
-        Until(() => w.GetComponent<Food_Source>() != null, 30, "food source");
-        Assert.True(Dist(w.transform, goal) <= 5 && w.tag == "food_source");
+        Until(() => w.GetComponent<Food_Source>() != null, 300, "food source");
+        Assert.True(Dist(w.transform, Colony.nest_entrance_pos) <= 5 && w.tag == "food_source");
         Assert.Same(Get<Loader>("Loader").prefba_protein, w.GetComponent<Food_Source>().food_piece);
         Host.Frame(); Host.Frame();
         Assert.Null(w.GetComponent<Carrying_Object>());
         Assert.Equal(State.navigate_to_place, b1.state);
+        Until(() => Colony.protein_list.Count > 0, 120, "insect protein carried in");
         NoErrors();
     }
 
