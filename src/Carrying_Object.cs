@@ -69,6 +69,11 @@ public class Carrying_Object : MonoBehaviour
                 gameObject.AddComponent<Food_Source>();
                 gameObject.GetComponent<Food_Source>().food_piece = food_source_object;
                 gameObject.GetComponent<Food_Source>().name = name;
+                // let go of the carriers, so they are not destroyed with the eaten food source
+                foreach (GameObject ant in carryier_ant)
+                {
+                    if (ant != null) ant.transform.parent = null;
+                }
                 carryier_ant = null;
                 nav_agent.enabled = false;
                 is_carring = false; // this not carring anymore it stayed 

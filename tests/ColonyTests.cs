@@ -309,13 +309,20 @@ public class ColonyTests : GameTest
         Assert.Contains(b2.gameObject, load.carryier_ant);
         Assert.Equal(load.carryier_ant.Count * 0.2f, load.nav_agent.speed, 4);
         Assert.Equal(State.cary, b1.state);
+        List<GameObject> carriers = load.carryier_ant;
         Until(() => w.GetComponent<Food_Source>() != null, 300, "food source");
+        Assert.All(carriers, c => Assert.Null(c.transform.parent));
         Assert.True(Dist(w.transform, Colony.nest_entrance_pos) <= 5 && w.tag == "food_source");
         Assert.Same(Get<Loader>("Loader").prefba_protein, w.GetComponent<Food_Source>().food_piece);
         Host.Frame(); Host.Frame();
         Assert.Null(w.GetComponent<Carrying_Object>());
         Assert.Equal(State.navigate_to_place, b1.state);
         Until(() => Colony.protein_list.Count > 0, 120, "insect protein carried in");
+        // Eaten up, the food source goes, and its former carriers stay.
+        Food_Source eaten = w.GetComponent<Food_Source>();
+        for (int i = 0; i < 25 && w != null; i++) { eaten.eat_piece(); Host.Frame(); }
+        Assert.True(w == null);
+        Assert.All(carriers, c => Assert.True(c != null));
         NoErrors();
     }
 
