@@ -107,9 +107,9 @@ public class AntColony : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes obj from the first list that holds it, checked in the order food, berry, apple,
-    /// protein. Removal breaks out at once, so the enumerator is not advanced after the list
-    /// changes.
+    /// Removes obj from the food list and from the first of the berry, apple and protein lists
+    /// that holds it, as a released piece is stored in both. Removal breaks out at once, so the
+    /// enumerator is not advanced after the list changes.
     /// </summary>
     public void remove_food_from_colony(GameObject obj)
     {

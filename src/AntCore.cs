@@ -78,10 +78,8 @@ public class AntCore
         this.nest_pos = colony.nest_entrance_pos;
         this.Minx = colony.terrain_area_x.x;
         this.Maxx = colony.terrain_area_x.y;
-        // Both the z range and the x range are read from terrain_area_x, so random destinations
-        // fall inside the same min/max span on both axes.
-        this.Miny = colony.terrain_area_x.x; ;
-        this.Maxy = colony.terrain_area_x.y;
+        this.Miny = colony.terrain_area_z.x; ;
+        this.Maxy = colony.terrain_area_z.y;
     }
 
     public void perfom_stop()
@@ -216,9 +214,7 @@ public class AntCore
 
         if (isvisible)
         {
-            // normal_up is a unit vector in every path, so this check always passes. A zero
-            // target_dir therefore still reaches LookRotation.
-            if (target_dir.magnitude > 0.1f || normal_up.magnitude > 0.1f)
+            if (target_dir.magnitude > 0.1f && normal_up.magnitude > 0.1f)
             {
                 Quaternion look_forward = Quaternion.LookRotation(target_dir, Vector3.up);
                 Quaternion look_up = Quaternion.FromToRotation(Vector3.up, normal_up);
@@ -542,10 +538,8 @@ public class AntCore
 
     protected Vector3 selct_random_dest()
     {
-        // The offset is added to the nest's x and to nest_pos.y, not its z, so the second
-        // coordinate is measured from the nest's height value.
         float newX = nest_pos.x + UnityEngine.Random.Range(Minx, Maxx);
-        float newZ = nest_pos.y + UnityEngine.Random.Range(Miny, Maxy);
+        float newZ = nest_pos.z + UnityEngine.Random.Range(Miny, Maxy);
         float newY = terrain.SampleHeight(new Vector3(newX, 0, newZ));
 
         return new Vector3(newX, newY, newZ);

@@ -145,7 +145,7 @@ public class Ant_Behaviour : MonoBehaviour
                     a.stop();
                     a.naviagte_distance = 1f;
                     a.go_to(pheromon.transform.position,1f);
-                    a.go_to(a.transform.position + pheromon.getPointerDirection()*5, 1f);
+                    a.go_to(pheromon.transform.position + pheromon.getPointerDirection()*5, 1f);
 
                     look_for_pheromon = true;
                 }

@@ -116,6 +116,7 @@ public class Ant_Brain : MonoBehaviour
     public Info msg_system;
 
     private GameObject look_at_object;
+    private Vector3 look_at_point;
     private GameObject grub_object;
     public float look_at_time = 3f;
     private float amount;
@@ -142,13 +143,8 @@ public class Ant_Brain : MonoBehaviour
         ant_brain = GetComponent<Ant_Behaviour>();
         ant_brain.init_ant_brain(this);
 
-        // The random value only lasts until reset_timer below, which overwrites cast_change_timer
-        // with cast_change_time.
-        cast_change_timer = Random.Range(300f, 350f);
-
-        // Toggling the agent forces it to try again to snap onto the NavMesh. This loops within a
-        // single frame until it succeeds, so spawning an ant away from any NavMesh stalls Start.
-        while(!nav_agent.isOnNavMesh)
+        // Toggling the agent makes it try once more to snap onto the NavMesh.
+        if(!nav_agent.isOnNavMesh)
         {
             nav_agent.enabled = false;
             nav_agent.enabled = true;
@@ -158,6 +154,8 @@ public class Ant_Brain : MonoBehaviour
 
         update_params_timer = update_params_time;
         reset_timer();
+        // A random first caste check, so ants that start together do not change caste in lockstep.
+        cast_change_timer = Random.Range(300f, 350f);
 
     }
 
@@ -404,6 +402,7 @@ public class Ant_Brain : MonoBehaviour
                 if (release_timer <= 0)
                 {
                     ant_core.release_object(current_object_in_mandibula);
+                    current_object_in_mandibula = null;
                     release_timer = release_time;
                     update_state(state);
                 }
@@ -419,6 +418,7 @@ public class Ant_Brain : MonoBehaviour
             else if (state == State.look_at_something)
             {
                 look_at_time -= Time.deltaTime;
+                ant_core.update_roation(look_at_point - transform.position);
 
                 if(look_at_time <= 0)
                 {
@@ -678,11 +678,15 @@ public class Ant_Brain : MonoBehaviour
 
             update_params();
 
-            // The capsule collider is turned off while something is held; nothing in this class
-            // turns it back on.
+            // The capsule collider is turned off while something is held, and on again once the
+            // mandible is empty.
             if (current_object_in_mandibula != null)
             {
                 collider.enabled = false;
+            }
+            else
+            {
+                collider.enabled = true;
             }
 
 
@@ -781,14 +785,13 @@ public class Ant_Brain : MonoBehaviour
     public virtual void update_state(int st)
     {
         // On an empty queue Idle is called first so the behaviour component can enqueue new work;
-        // reading state_list[0] afterwards relies on Idle having added at least one entry, and it
-        // is not removed here, so that task runs again after it finishes unless something else is
-        // queued.
+        // reading state_list[0] afterwards relies on Idle having added at least one entry.
         if (state_list.Count == 0)
         {
             caste_vgl = 1; 
             Idle();
             state = state_list[0];
+            state_list.RemoveAt(0);
         }
         else
         {
@@ -907,6 +910,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void Look_at_point(Vector3 point, float dt)
     {
+        look_at_point = point;
         look_at_time = dt;
         state_list.Add(State.look_at_something);
 
@@ -1095,11 +1099,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void go_to_nest_chamber(int i)
     {
-        // Uses the player's position, not a chamber, and sets current_destination, which
-        // navigate_to_place does not read. The queued navigate uses destiantion_list and advances
-        // at once if that list is empty.
-        current_destination = GameObject.Find("player").transform.position;
-        state_list.Add(State.navigate_to_place);
+        go_to(colony.nest_chambers[i], 10f);
 
 
     }
@@ -1188,9 +1188,7 @@ public class Ant_Brain : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks a point in a square of side 2*radius around the centre. The height comes from the
-    /// terrain at the centre, not at the chosen point, so on slopes the target can sit above or
-    /// below the ground.
+    /// Picks a point in a square of side 2*radius around the centre, at the terrain's height there.
     /// </summary>
     public Vector3 pick_dest_in_area(float radius, Vector3 center_pos)
     {
@@ -1200,7 +1198,7 @@ public class Ant_Brain : MonoBehaviour
 
         var dest = center_pos + new Vector3(x, 0, z);
 
-        dest.y = terrain.SampleHeight(center_pos);
+        dest.y = terrain.SampleHeight(dest);
 
         return dest;
     }

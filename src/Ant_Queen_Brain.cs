@@ -28,12 +28,11 @@ public class Ant_Queen_Brain : Ant_Brain
         this.ant_brain.init_ant_brain(this);
 
         //==========  PARAM INIT =============
-        this.cast_change_timer = UnityEngine.Random.Range(300f, 350f);
-
-        // Loops until the agent lands on the NavMesh; it hangs if there is none.
-        while (!nav_agent.isOnNavMesh) { nav_agent.enabled = false; nav_agent.enabled = true; }
+        // Tries once more to land the agent on the NavMesh.
+        if (!nav_agent.isOnNavMesh) { nav_agent.enabled = false; nav_agent.enabled = true; }
         this.update_params_timer = this.update_params_time;
         this.reset_timer();
+        this.cast_change_timer = UnityEngine.Random.Range(300f, 350f);
     }
 
     public void remove_wings()

@@ -37,8 +37,7 @@ public class Chamber : MonoBehaviour
 
 
     /// <summary>
-    /// Only rock[0] or rock[1] can be removed. set_active runs even when neither matched and adds
-    /// the positions again, so nest_chambers can get duplicates.
+    /// Only rock[0] or rock[1] can be removed. The first call activates the chamber.
     /// </summary>
     public void remove_wall(GameObject current_rock)
     {
@@ -49,12 +48,15 @@ public class Chamber : MonoBehaviour
                 Destroy(rock[0].gameObject);
                 rock.RemoveAt(0);
             }
-            else if (current_rock == rock[1])
+            else if (rock.Count >= 2 && current_rock == rock[1])
             {
                 Destroy(rock[1].gameObject);
                 rock.RemoveAt(1);
             }
-            set_active();
+            if (!is_active)
+            {
+                set_active();
+            }
         }
     }
 

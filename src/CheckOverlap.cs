@@ -29,8 +29,7 @@ public class CheckOverlap : MonoBehaviour
     {
 
         // Physics.OverlapBox takes half extents, so 1.5 times the local scale gives a box three
-        // times the object's scale on each axis, while the gizmo below takes full size and draws a
-        // box half as large.
+        // times the object's scale on each axis; the gizmo below takes full size and doubles it.
         Vector3 scale = transform.localScale * 1.5F;
         //Use the OverlapBox to detect if any other collider is touched by the box with specific layer
         //This function returns all Colliders in array Hit that are within the area it is defined
@@ -56,7 +55,7 @@ public class CheckOverlap : MonoBehaviour
         {
 
             Vector3 scale = transform.localScale * 1.5f;
-            Gizmos.DrawWireCube(transform.position, scale );
+            Gizmos.DrawWireCube(transform.position, scale * 2);
         }
     }
 }

@@ -41,13 +41,11 @@ public class Insect_Brain : Ant_Brain
         this.ant_brain.init_ant_brain(this);
 
         //==========  PARAM INIT =============
-        this.cast_change_timer = UnityEngine.Random.Range(300f, 350f);
-
-        // Toggling the agent makes Unity retry placing it on the NavMesh. This loops forever
-        // within Start if no NavMesh is nearby.
-        while (!nav_agent.isOnNavMesh) { nav_agent.enabled = false; nav_agent.enabled = true; }
+        // Toggling the agent makes it try once more to land on the NavMesh.
+        if (!nav_agent.isOnNavMesh) { nav_agent.enabled = false; nav_agent.enabled = true; }
 
         this.reset_timer();
+        this.cast_change_timer = UnityEngine.Random.Range(300f, 350f);
 
     }
 
@@ -175,6 +173,7 @@ public class Insect_Brain : Ant_Brain
                 if (this.release_timer <= 0)
                 {
                     insect_core.release_object(this.current_object_in_mandibula);
+                    this.current_object_in_mandibula = null;
                     update_state(this.state);
                 }
             }
@@ -250,6 +249,7 @@ public class Insect_Brain : Ant_Brain
         {
             Idle();
             state = this.state_list[0];
+            this.state_list.RemoveAt(0);
         }
         else
         {

@@ -137,10 +137,9 @@ public class Larva_Brain : MonoBehaviour {
     /// </summary>
     IEnumerator Puppate () {
         yield return new WaitForSeconds (5f);
-        GameObject new_ant = new GameObject ();
+        GameObject new_ant;
 
-        // This is tested before the 2f branch, so any food of 2 or more already takes this branch.
-        if (food >= 1.3) {
+        if (food >= 1.3 && food < 2f) {
             new_ant = Instantiate (queen_species);
             new_ant.GetComponent<Ant_Brain> ().caste = 1;
             colony.queen_ant.Add (new_ant.GetComponent<Ant_Brain> ());

@@ -113,6 +113,7 @@ public class BrainTests : GameTest
         ant.stop();
         Wait(0.5f);
         Assert.Equal(State.wander, ant.state);
+        Assert.Empty(ant.state_list); // taken from the queue, so it runs once
         NoErrors();
     }
 

@@ -104,6 +104,7 @@ public class ColonyTests : GameTest
                 last[a] = a.state;
             }
             Assert.DoesNotContain(c.fouragier_ant, a => a.state == State.sleep);
+            Assert.DoesNotContain(c.fouragier_ant, a => a.state == State.wander && Mathf.Abs(a.transform.position.z - c.nest_entrance_pos.z) > 110);
         }
         Assert.True(rests > 0 && falls.Count >= 7);
         for (int i = 1; i < falls.Count; i++) Assert.InRange(falls[i] - falls[i - 1], 9.49f, 10.51f);
@@ -207,6 +208,7 @@ public class ColonyTests : GameTest
         AntColony c = Colony;
         c.ant_queen.GetComponent<Ant_Behaviour_Queen>().lay_egg();
         Until(() => GameObject.FindGameObjectsWithTag("egg").Length == 1, 1.1f, "egg laid");
+        c.ant_queen.GetComponent<Ant_Brain>().enegy_level = -1; // spent: this egg is the only one
         GameObject egg = GameObject.FindGameObjectsWithTag("egg")[0];
         List<GameObject> Larvae() => Host.SceneObjects().Where(o => o.name == "Larva(Clone)").ToList();
         var old = Larvae();
@@ -332,13 +334,15 @@ public class ColonyTests : GameTest
         StartNewGame();
         AntColony c = Colony;
         Transform player = Obj("player").transform;
-        Ant_Brain p = Free(), f = Free(1), n = c.nest_ant[0], g = c.nest_ant[1], w = c.nest_ant[2];
+        Ant_Brain p = Free(), f = Free(1), n = c.nest_ant[0], g = c.nest_ant[1], w = c.nest_ant[2], h = c.nest_ant[3];
         p.transform.position = V(560, 150);
         p.call_for_partrol(10);
         f.is_called_to_follow_player(player.gameObject);
         g.GetComponent<Ant_Behaviour>().guard_queen();
         n.interuppt_and_go_to(Obj("Food_Store"));
         w.GetComponent<Ant_Behaviour>().walk_around_in_nest();
+        h.stop();
+        h.go_to_nest_chamber(1);
         Host.Frame();
         Vector3 chamber = w.destiantion_list[0];
         Assert.Contains(chamber, c.nest_chambers);
@@ -346,6 +350,7 @@ public class ColonyTests : GameTest
         Ant_Queen_Brain q = c.ant_queen.GetComponent<Ant_Queen_Brain>();
         q.call_for_new_queen_pos(At("Larva_Store"));
         bool walked = false, arrived = false;
+        float to_chamber = float.MaxValue; // while h walks to chamber 1
         for (float end = Time.time + 60; Time.time < end; )
         {
             Host.Frame();
@@ -353,8 +358,9 @@ public class ColonyTests : GameTest
             Assert.True(Mathf.Abs(p.transform.position.x - 560) <= 12 && Mathf.Abs(p.transform.position.z - 150) <= 12, "patrol at " + p.transform.position);
             walked |= Dist(w, chamber) <= 5;
             arrived |= Dist(n, At("Food_Store")) <= 0.4f;
+            if (h.state == State.navigate_to_place) to_chamber = Dist(h, c.nest_chambers[1]);
         }
-        Assert.True(walked && arrived);
+        Assert.True(walked && arrived && to_chamber <= 10.2f, "chamber 1 left at " + to_chamber);
         Assert.True(Dist(f, player.position) <= 5 && f.state == State.navigate_to_living_object, "follower at " + f.transform.position);
         Assert.True(Dist(g, q.transform.position) <= 5, "guard at " + g.transform.position);
         f.unfollow(player.gameObject);
@@ -465,21 +471,23 @@ public class ColonyTests : GameTest
         pb.transform.position = V(481, 30);
         Vector3 at = g.transform.position = m.transform.position + new Vector3(2, 0, 0);
         Host.Frame(); Host.Frame();
-        Assert.Equal(new[] { m.transform.position, at + m.pointer_direction * 5 }, g.destiantion_list);
+        Assert.Equal(new[] { m.transform.position, m.transform.position + m.pointer_direction * 5 }, g.destiantion_list);
         NoErrors();
     }
 
     [Fact]
-    public void Larva_WellFedAtFullGrowth_PupatesIntoPrincess()
+    public void Larva_WellFedAtFullGrowth_PupatesIntoPrincess_BestFedIntoMale()
     {
         StartNewGame();
         AntColony c = Colony;
         Get<Loader>("Loader").generate_larvas(1, At("Larva_Store"), 2f, 0.9f);
+        Get<Loader>("Loader").generate_larvas(1, At("Larva_Store"), 3f, 0.9f);
         Wait(10.1f);
         Assert.Empty(c.queen_ant);
         Wait(5);
         Ant_Queen_Brain p = Assert.IsType<Ant_Queen_Brain>(Assert.Single(c.queen_ant));
         Assert.True(p.caste == 1 && p.is_updating && p.is_winged);
+        Assert.True(Assert.Single(c.male_ant).name.Contains("male"));
         Assert.Equal(8, c.fouragier_ant.Count);
         NoErrors();
     }

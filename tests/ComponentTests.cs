@@ -128,6 +128,8 @@ public class ComponentTests : GameTest
         Wait(4f);
         Assert.Equal("A larva hatched.", Get<Text>("Info_Text").text);
         Wait(4f);
+        Assert.Equal("The queen laid an egg.", Get<Text>("Info_Text").text); // her first, at 10 s
+        Wait(4f);
         Assert.Equal("Welcome to your colony!", Get<Text>("Info_Text").text);
         Assert.Equal(0.95f, Get<Image>("Energy_Bar").fillAmount, 4); // energy's first 0.05 drop came at 10 s
         Assert.Equal(1f, Get<Image>("Health_Bar").fillAmount);
