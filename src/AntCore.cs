@@ -224,7 +224,7 @@ public class AntCore
         }
         else
         {
-            this.lookRotation = Quaternion.LookRotation(target_dir, Vector3.up);
+            if (target_dir.magnitude > 0.1f) { this.lookRotation = Quaternion.LookRotation(target_dir, Vector3.up); }
             ant.transform.rotation = Quaternion.Slerp(ant.transform.rotation, lookRotation, Time.deltaTime / 0.2f);
         }
     }
