@@ -927,7 +927,8 @@ public class Player_Brain : MonoBehaviour
 
 
         }
-        // This runs even when nothing is carried, using current_object_in_mandibuala as is.
+        // The load may have been released during the wait.
+        if (current_object_in_mandibuala != null)
         grabable_panel.GetComponent<Grabbable_Panel>().show_object_info(current_object_in_mandibuala.GetComponent<Grabable_Object>());
 
         consume_button.interactable = true;

@@ -137,8 +137,9 @@ public class PlayerTests : GameTest
         Click("Mandible_Button"); Wait(0.6f);
         Assert.True(piece.transform.parent == Brain.mandibula_ant && piece.GetComponent<Grabable_Object>().is_reservated && Shown("Consume_Button"));
         Assert.Equal("Apple piece\nEnergy:  1", Txt("Grabbable_Text"));
-        Click("Mandible_Button"); Wait(0.6f);
+        Click("Mandible_Button"); Click("Consume_Button"); Wait(3.1f);   // released while eating
         Assert.False(piece.transform.parent != null || piece.GetComponent<Grabable_Object>().is_reservated || Shown("Grabbable_Panel") || Shown("Consume_Button"));
+        Assert.True(Get<Button>("Consume_Button").interactable);
 
         WalkToApple();
         Click("Mandible_Button"); Wait(4.1f);
