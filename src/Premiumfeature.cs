@@ -113,12 +113,15 @@ public class Premiumfeature : MonoBehaviour {
                 {
                     show_ad();
                     skipmenue.SetActive((!skipmenue.active && current_dirt_block != null));
+                    if (current_dirt_block != null)
+                    {
                     // The block must sit two levels below an object that has a Chamber component.
                     current_dirt_block.transform.parent.parent.gameObject.GetComponent<Chamber>().remove_wall(current_dirt_block);
                     current_dirt_block.GetComponent<DirtBlock>().is_grubing = false;
                     // Clearing the reference means a further skip needs a new block from
                     // show_skip_button(obj).
                     current_dirt_block = null;
+                    }
                             
                 }
 

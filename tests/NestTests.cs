@@ -278,6 +278,10 @@ public class NestTests : GameTest
         Assert.Single(cave.rock);
         Assert.True(cave.is_active);
         Assert.Contains(cave.transform.GetChild(0).position, Colony().nest_chambers);  // its first pos_point
+        Get<Premiumfeature>("Premium_Manager").show_skip_button();   // shown again with no block stored
+        Click("Skip_Build_Button");
+        Click("Skip_Via_Ad_Button");
+        Assert.False(Shown("Skip_Menu") || Shown("Skip_Build_Button"));
         NoErrors();
     }
 
