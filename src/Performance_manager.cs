@@ -107,8 +107,8 @@ public class Performance_manager : MonoBehaviour {
         float view_dist = Silder_viewdist.value;
         float basemap_dist = Silder_renderdist.value;
         float billboard_start = Silder_destnity.value;
-        // Silder_res is read here without a null check, although loading treats it as optional.
-        float resolution_scale = Silder_res.value;
+        // Silder_res is optional, as in loading; without it the quality level stays as it is.
+        float resolution_scale = Silder_res != null ? Silder_res.value : QualitySettings.GetQualityLevel ();
 
         PlayerPrefs.SetFloat ("density", billboard_start);
         PlayerPrefs.SetFloat ("viewdist", view_dist);
