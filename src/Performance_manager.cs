@@ -114,7 +114,7 @@ public class Performance_manager : MonoBehaviour {
         PlayerPrefs.SetFloat ("viewdist", view_dist);
         PlayerPrefs.SetFloat ("renderdist", basemap_dist);
         PlayerPrefs.SetInt ("quality", QualitySettings.GetQualityLevel ());
-        PlayerPrefs.SetFloat ("shadow",  0);
+        PlayerPrefs.SetFloat ("shadow",  resolution_scale);
         PlayerPrefs.SetInt ("quality_mode", this.quliaty_mode);
         PlayerPrefs.Save ();
         if (terrain != null)

@@ -223,7 +223,7 @@ public class SaveTests : GameTest
         Scenes.Register();
         StartNewGame("Colony2");
         AssertScene(100, 100, 200, 5);                        // start applies the saved preset
-        Assert.Equal(new float[] { 100, 100, 150, 0 }, Sliders());   // the sliders show the saved values (shadow is saved as 0)
+        Assert.Equal(new float[] { 100, 100, 150, 5 }, Sliders());   // the sliders show the saved values
         Get<Performance_manager>("Performance_Manager").Silder_res = null;   // a scene without the slider
         Click("Settings_Button");
         Get<Slider>("View_Distance_Slider").value = 120;
