@@ -27,8 +27,9 @@ public class CameraDamp : MonoBehaviour
             if (touch.phase == TouchPhase.Moved)
             {
                 Vector2 TouchPosition = touch.position;
-                // width and height are never assigned in this class, so they stay 0 and this
-                // division gives Infinity or NaN.
+                // Measured from the screen centre in half screen sizes.
+                width = Screen.width / 2.0f;
+                height = Screen.height / 2.0f;
                 TouchPosition.x = (TouchPosition.x - width) / width;
                 TouchPosition.y = (TouchPosition.y - height) / height;
                 position = new Vector3(-TouchPosition.x, TouchPosition.y, 0);

@@ -89,6 +89,10 @@ public class ComponentTests : GameTest
         CFX_Demo_RotateCamera.rotating = false;
         try
         {
+            Host.SetTouches(new Touch { position = new Vector2(960, 360), phase = TouchPhase.Moved });
+            Host.Frame();
+            Host.SetTouches();
+            Assert.True(Near(cam.position, new Vector3(-0.5f, 0, 0)), "at " + cam.position);
             Vector3 at = cam.position;
             Wait(0.2f);
             Assert.True(Near(at, cam.position));
