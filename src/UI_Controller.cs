@@ -142,6 +142,8 @@ public class UI_Controller : MonoBehaviour {
 
 		// Deletes the file at info.save_path, so a save must have been selected first.
 		File.Delete (info.save_path);
+		// The deleted save can no longer be played, until another one is selected.
+		start_game.interactable = false;
 		check_saves ();
 	}
 

@@ -64,6 +64,7 @@ public class MenuTests : GameTest
         Click("DeleteSaveButton");
         Assert.False(File.Exists(Path.Combine(data_path, "Alpha_savegame.dat")));
         Assert.Equal(new[] { "Beta" }, SaveButtons().Select(Label).ToArray());
+        Assert.False(Get<Button>("PlaySaveButton").interactable);
         NoErrors();
     }
 
