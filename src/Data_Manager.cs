@@ -163,8 +163,11 @@ public class Data_Manager : MonoBehaviour
                     if (type == "n")
                     {
                         // Nest lines carry a chamber name, an active flag, then optional rock
-                        // scales; the whole array goes to generate_nest as fields 4 and 5.
+                        // scales, three fields a rock in the chamber's rock order.
                         generator.generate_nest(a[4], bool.Parse(a[5]), new Vector3(pos_x,pos_y, pos_z));
+                        var rocks = nest.chmaber_list[nest.chmaber_list.Count - 1].GetComponent<Chamber>().rock;
+                        for (int r = 0; r < rocks.Count && 8 + r * 3 < a.Length; r++)
+                            rocks[r].transform.localScale = new Vector3(float.Parse(a[6 + r * 3]), float.Parse(a[7 + r * 3]), float.Parse(a[8 + r * 3]));
                     }
 
 

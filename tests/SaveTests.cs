@@ -113,6 +113,7 @@ public class SaveTests : GameTest
     {
         StartNewGame("Colony1");
         GrowColony();
+        LastChamber().rock[1].transform.localScale = new Vector3(1, 1, 0.5f);
         Click("Save_Button");
         Click("Save_Yes_Button");
         Host.Frame();
@@ -147,6 +148,7 @@ public class SaveTests : GameTest
         Assert.Equal(Pos("n"), cave.transform.position);
         Assert.False(cave.is_active);
         Assert.Equal(2, cave.rock.Count(r => r != null));
+        Assert.Equal(new Vector3(1, 1, 0.5f), cave.rock[1].transform.localScale);
         Assert.Equal(0, Get<Data_Manager>("Saver").is_sandbox_mode);
         Assert.Null(Host.Find("Creator_Panel"));
         NoErrors();
