@@ -222,10 +222,9 @@ public class Player_Brain : MonoBehaviour
         {
             int layer_mask = LayerMask.GetMask("ants");
             RaycastHit hit;
-            // The mask sits in the maxDistance slot of this overload, so the "ants" mask value is
-            // taken as a distance and the ray hits every layer; the Ant_Brain check below is what
-            // filters the hits.
-            if (Physics.Raycast(camera_manager.get_current_camer().GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hit, layer_mask))
+            // Only the "ants" layer is hit, at any distance, so other colliders in front of an
+            // ant do not block the tap.
+            if (Physics.Raycast(camera_manager.get_current_camer().GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, layer_mask))
             {
                 if (hit.transform.gameObject.GetComponent<Ant_Brain>())
                 {

@@ -63,6 +63,7 @@ public class PlayerTests : GameTest
             && ants.All(b => b == a || Vector3.Distance(a.transform.position, b.transform.position) > 12));
         Place(ant.transform.position + new Vector3(0, 0, 3), 180);
         Camera cam = Brain.camera_manager.get_current_camer().GetComponent<Camera>();
+        new GameObject().AddComponent<BoxCollider>().transform.position = cam.transform.position + (ant.transform.position - cam.transform.position) * 0.3f;  // a twig in the way
         Host.Tap(cam.WorldToScreenPoint(ant.transform.position + Vector3.up * 0.5f));
         Host.Frame();
         Assert.True(Shown("Interact_Panel"));
