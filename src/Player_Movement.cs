@@ -35,13 +35,13 @@ public class Player_Movement : MonoBehaviour {
     public Vector3 loacl_scale;
 	public bool fly_down_ok;
 
-    void BindPlayerAxes( float x, float y, TouchControlsKit.ETouchPhase tPhase ) { MoveCharacter(y,x); }
+    void BindPlayerAxes( float x, float y, TouchControlsKit.ETouchPhase tPhase ) { if (is_stop != true) MoveCharacter(y,x); }
 
     public void GetPlayerAxes(float x, float y, TouchControlsKit.ETouchPhase tPhase)
     {
-        // Only Broadcasting mode moves the character here. The other modes take input through the
-        // binding or through polling in FixedUpdate.
-        if( axesInputType != AxesInputType.Broadcasting) return;
+        // Only Broadcasting mode moves the character here, and not while is_stop holds it. The other
+        // modes take input through the binding or through polling in FixedUpdate.
+        if( axesInputType != AxesInputType.Broadcasting || is_stop == true) return;
 
 		MoveCharacter(y,x);
     }
@@ -90,7 +90,7 @@ public class Player_Movement : MonoBehaviour {
 			binded = false;
 			return;
 		}
-		else if( axesInputType != AxesInputType.GetAxis ) return; 
+		else if( axesInputType != AxesInputType.GetAxis ) return;
 		float vertical = TouchControlsKit.TCKInput.GetAxis("Joystick").y;
 		float horizontal = TouchControlsKit.TCKInput.GetAxis("Joystick").x;
 		// The keyboard axes are read only when the joystick is at exactly zero on both axes.

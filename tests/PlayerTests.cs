@@ -107,6 +107,12 @@ public class PlayerTests : GameTest
         float z = Me.position.z;
         mover.GetPlayerAxes(0, 1, TouchControlsKit.ETouchPhase.Moved);   // as the kit broadcasts it
         Assert.Equal(z - 0.14f, Me.position.z, 2);
+        mover.is_stop = true;                               // held still in either mode
+        mover.GetPlayerAxes(0, 1, TouchControlsKit.ETouchPhase.Moved);
+        mover.axesInputType = Player_Movement.AxesInputType.BindAxes;
+        Host.SetJoystick("Joystick", new Vector2(0, 1)); Wait(0.5f); Host.SetJoystick("Joystick", Vector2.zero);
+        Assert.Equal(z - 0.14f, Me.position.z, 2);
+        mover.is_stop = false;
 
         mover.axesInputType = Player_Movement.AxesInputType.GetAxis;
         Get<Terrain>("Terrain").terrainData.heightFunc = (x, zz) => 120 + 0.5f * (zz - 30);
