@@ -90,7 +90,7 @@ public class Player_Movement : MonoBehaviour {
 			binded = false;
 			return;
 		}
-		else if( axesInputType != AxesInputType.GetAxis ) return;
+		else if( axesInputType != AxesInputType.GetAxis ) { CharacterFaceRelativeToSurface (); return; }
 		float vertical = TouchControlsKit.TCKInput.GetAxis("Joystick").y;
 		float horizontal = TouchControlsKit.TCKInput.GetAxis("Joystick").x;
 		// The keyboard axes are read only when the joystick is at exactly zero on both axes.

@@ -118,6 +118,9 @@ public class PlayerTests : GameTest
         Get<Terrain>("Terrain").terrainData.heightFunc = (x, zz) => 120 + 0.5f * (zz - 30);
         Place(new Vector3(400, 120.5f, 30), 180); Wait(1);
         Assert.True(Vector3.Angle(Me.up, new Vector3(0, 1, -0.5f)) < 2, "up " + Me.up);
+        mover.axesInputType = Player_Movement.AxesInputType.Broadcasting;
+        Place(new Vector3(400, 120.5f, 30), 180); Wait(1);
+        Assert.True(Vector3.Angle(Me.up, new Vector3(0, 1, -0.5f)) < 2, "up " + Me.up);
         NoErrors();
     }
 
