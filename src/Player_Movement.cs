@@ -255,7 +255,7 @@ public class Player_Movement : MonoBehaviour {
 		lookDirection.y = 0f;
 
 		// When this test fails, lookRotation keeps its previous value.
-		if ((lookDirection.magnitude > 0.1f)||(normal.magnitude > 0.1f)) 
+		if ((lookDirection.magnitude > 0.1f)&&(normal.magnitude > 0.1f)) 
 		{
 
 			Quaternion look_rot = Quaternion.LookRotation (lookDirection, Vector3.up);

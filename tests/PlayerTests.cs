@@ -113,6 +113,9 @@ public class PlayerTests : GameTest
         Host.SetJoystick("Joystick", new Vector2(0, 1)); Wait(0.5f); Host.SetJoystick("Joystick", Vector2.zero);
         Assert.Equal(z - 0.14f, Me.position.z, 2);
         mover.is_stop = false;
+        mover.update_roation(Me.forward);
+        mover.update_roation(Vector3.up);                   // no heading: the last one is kept
+        Assert.Equal(180, Me.eulerAngles.y, 1);
 
         mover.axesInputType = Player_Movement.AxesInputType.GetAxis;
         Get<Terrain>("Terrain").terrainData.heightFunc = (x, zz) => 120 + 0.5f * (zz - 30);
