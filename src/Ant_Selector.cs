@@ -20,9 +20,8 @@ public class Ant_Selector : MonoBehaviour
         {
             ant.SetActive(false);
         }
-        // Throws on an empty ant_list. This shows item 0 while the label uses current_index, so
-        // the two only agree when current_index starts at 0.
-        ant_list[0].SetActive(true);
+        // Throws on an empty ant_list. Shows the ant that the label names, at current_index.
+        ant_list[current_index].SetActive(true);
         txt_ant_name.text = ant_list_name[current_index];
     }
 
