@@ -657,8 +657,7 @@ public class Player_Brain : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends only the first ant that is idle or in state 18 to dig. The new GameObject is left
-    /// unused in the scene on every call.
+    /// Sends only the first ant that is idle or in state 18 to dig.
     /// </summary>
     public void get_ants_for_grubing()
     {
@@ -670,6 +669,7 @@ public class Player_Brain : MonoBehaviour
                 GameObject obj = new GameObject();
                 obj.transform.position = transform.position + transform.forward*2f;
                 a.GetComponent<Ant_Brain>().go_for_digging(focused_object, transform);
+                Destroy(obj);
                 break;
             }
         }
