@@ -107,14 +107,14 @@ public class Performance_manager : MonoBehaviour {
         float view_dist = Silder_viewdist.value;
         float basemap_dist = Silder_renderdist.value;
         float billboard_start = Silder_destnity.value;
-        // Silder_res is read here without a null check, although loading treats it as optional.
-        float resolution_scale = Silder_res.value;
+        // Silder_res is optional, as in loading; without it the quality level stays as it is.
+        float resolution_scale = Silder_res != null ? Silder_res.value : QualitySettings.GetQualityLevel ();
 
         PlayerPrefs.SetFloat ("density", billboard_start);
         PlayerPrefs.SetFloat ("viewdist", view_dist);
         PlayerPrefs.SetFloat ("renderdist", basemap_dist);
         PlayerPrefs.SetInt ("quality", QualitySettings.GetQualityLevel ());
-        PlayerPrefs.SetFloat ("shadow",  0);
+        PlayerPrefs.SetFloat ("shadow",  resolution_scale);
         PlayerPrefs.SetInt ("quality_mode", this.quliaty_mode);
         PlayerPrefs.Save ();
         if (terrain != null)

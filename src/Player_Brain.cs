@@ -222,10 +222,9 @@ public class Player_Brain : MonoBehaviour
         {
             int layer_mask = LayerMask.GetMask("ants");
             RaycastHit hit;
-            // The mask sits in the maxDistance slot of this overload, so the "ants" mask value is
-            // taken as a distance and the ray hits every layer; the Ant_Brain check below is what
-            // filters the hits.
-            if (Physics.Raycast(camera_manager.get_current_camer().GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hit, layer_mask))
+            // Only the "ants" layer is hit, at any distance, so other colliders in front of an
+            // ant do not block the tap.
+            if (Physics.Raycast(camera_manager.get_current_camer().GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, layer_mask))
             {
                 if (hit.transform.gameObject.GetComponent<Ant_Brain>())
                 {
@@ -658,8 +657,7 @@ public class Player_Brain : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends only the first ant that is idle or in state 18 to dig. The new GameObject is left
-    /// unused in the scene on every call.
+    /// Sends only the first ant that is idle or in state 18 to dig.
     /// </summary>
     public void get_ants_for_grubing()
     {
@@ -671,6 +669,7 @@ public class Player_Brain : MonoBehaviour
                 GameObject obj = new GameObject();
                 obj.transform.position = transform.position + transform.forward*2f;
                 a.GetComponent<Ant_Brain>().go_for_digging(focused_object, transform);
+                Destroy(obj);
                 break;
             }
         }
@@ -927,7 +926,8 @@ public class Player_Brain : MonoBehaviour
 
 
         }
-        // This runs even when nothing is carried, using current_object_in_mandibuala as is.
+        // The load may have been released during the wait.
+        if (current_object_in_mandibuala != null)
         grabable_panel.GetComponent<Grabbable_Panel>().show_object_info(current_object_in_mandibuala.GetComponent<Grabable_Object>());
 
         consume_button.interactable = true;

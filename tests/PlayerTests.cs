@@ -63,6 +63,7 @@ public class PlayerTests : GameTest
             && ants.All(b => b == a || Vector3.Distance(a.transform.position, b.transform.position) > 12));
         Place(ant.transform.position + new Vector3(0, 0, 3), 180);
         Camera cam = Brain.camera_manager.get_current_camer().GetComponent<Camera>();
+        new GameObject().AddComponent<BoxCollider>().transform.position = cam.transform.position + (ant.transform.position - cam.transform.position) * 0.3f;  // a twig in the way
         Host.Tap(cam.WorldToScreenPoint(ant.transform.position + Vector3.up * 0.5f));
         Host.Frame();
         Assert.True(Shown("Interact_Panel"));
@@ -106,9 +107,21 @@ public class PlayerTests : GameTest
         float z = Me.position.z;
         mover.GetPlayerAxes(0, 1, TouchControlsKit.ETouchPhase.Moved);   // as the kit broadcasts it
         Assert.Equal(z - 0.14f, Me.position.z, 2);
+        mover.is_stop = true;                               // held still in either mode
+        mover.GetPlayerAxes(0, 1, TouchControlsKit.ETouchPhase.Moved);
+        mover.axesInputType = Player_Movement.AxesInputType.BindAxes;
+        Host.SetJoystick("Joystick", new Vector2(0, 1)); Wait(0.5f); Host.SetJoystick("Joystick", Vector2.zero);
+        Assert.Equal(z - 0.14f, Me.position.z, 2);
+        mover.is_stop = false;
+        mover.update_roation(Me.forward);
+        mover.update_roation(Vector3.up);                   // no heading: the last one is kept
+        Assert.Equal(180, Me.eulerAngles.y, 1);
 
         mover.axesInputType = Player_Movement.AxesInputType.GetAxis;
         Get<Terrain>("Terrain").terrainData.heightFunc = (x, zz) => 120 + 0.5f * (zz - 30);
+        Place(new Vector3(400, 120.5f, 30), 180); Wait(1);
+        Assert.True(Vector3.Angle(Me.up, new Vector3(0, 1, -0.5f)) < 2, "up " + Me.up);
+        mover.axesInputType = Player_Movement.AxesInputType.Broadcasting;
         Place(new Vector3(400, 120.5f, 30), 180); Wait(1);
         Assert.True(Vector3.Angle(Me.up, new Vector3(0, 1, -0.5f)) < 2, "up " + Me.up);
         NoErrors();
@@ -137,8 +150,9 @@ public class PlayerTests : GameTest
         Click("Mandible_Button"); Wait(0.6f);
         Assert.True(piece.transform.parent == Brain.mandibula_ant && piece.GetComponent<Grabable_Object>().is_reservated && Shown("Consume_Button"));
         Assert.Equal("Apple piece\nEnergy:  1", Txt("Grabbable_Text"));
-        Click("Mandible_Button"); Wait(0.6f);
+        Click("Mandible_Button"); Click("Consume_Button"); Wait(3.1f);   // released while eating
         Assert.False(piece.transform.parent != null || piece.GetComponent<Grabable_Object>().is_reservated || Shown("Grabbable_Panel") || Shown("Consume_Button"));
+        Assert.True(Get<Button>("Consume_Button").interactable);
 
         WalkToApple();
         Click("Mandible_Button"); Wait(4.1f);

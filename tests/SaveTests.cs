@@ -113,6 +113,7 @@ public class SaveTests : GameTest
     {
         StartNewGame("Colony1");
         GrowColony();
+        LastChamber().rock[1].transform.localScale = new Vector3(1, 1, 0.5f);
         Click("Save_Button");
         Click("Save_Yes_Button");
         Host.Frame();
@@ -147,6 +148,7 @@ public class SaveTests : GameTest
         Assert.Equal(Pos("n"), cave.transform.position);
         Assert.False(cave.is_active);
         Assert.Equal(2, cave.rock.Count(r => r != null));
+        Assert.Equal(new Vector3(1, 1, 0.5f), cave.rock[1].transform.localScale);
         Assert.Equal(0, Get<Data_Manager>("Saver").is_sandbox_mode);
         Assert.Null(Host.Find("Creator_Panel"));
         NoErrors();
@@ -223,7 +225,12 @@ public class SaveTests : GameTest
         Scenes.Register();
         StartNewGame("Colony2");
         AssertScene(100, 100, 200, 5);                        // start applies the saved preset
-        Assert.Equal(new float[] { 100, 100, 150, 0 }, Sliders());   // the sliders show the saved values (shadow is saved as 0)
+        Assert.Equal(new float[] { 100, 100, 150, 5 }, Sliders());   // the sliders show the saved values
+        Get<Performance_manager>("Performance_Manager").Silder_res = null;   // a scene without the slider
+        Click("Settings_Button");
+        Get<Slider>("View_Distance_Slider").value = 120;
+        Click("Apply_Settings_Button");
+        AssertScene(100, 100, 120, 5);
         NoErrors();
     }
 
