@@ -45,6 +45,7 @@ public class OnDestroyManager : MonoBehaviour
          // The existing manager gets this scene's popup before the consent check, because the
          // earlier dialog belongs to the previous scene.
          gg2.GetComponent<AdManager>().ad_consent_dialog=Adpopup;
+         gg2.GetComponent<AdManager>().check_for_consent();
          scene_manager.admanager=gg2.GetComponent<AdManager>();
          adma=gg2.GetComponent<AdManager>();
          adma.check_for_consent();
