@@ -3,6 +3,7 @@ using UnityEngine.AI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Game;
 
 /// <summary>
 /// Brain of a hostile or friendly insect; it runs the shared state machine through an Insect_Core.
@@ -14,15 +15,6 @@ public class Insect_Brain : Ant_Brain
 
     public bool is_prefab;
     public bool is_friendly;
-
-    // The insect runs the Ant_Brain methods it inherits, so its states are the State codes whose
-    // Ant_Brain branches do the same work.
-    const int __STATE_SLEEP_ = Game.State.stop, __STATE_IDLE_ = Game.State.idle, __STATE_GO_TO_ = Game.State.wander;
-    const int __STATE_GO_TO_NEST_CHAMBER_ = Game.State.navigate_to_place, __STATE_GO_TO_OBJECT_ = Game.State.navigate_to_living_object;
-    const int __STATE_EAT_FOOD_ = Game.State.eat, __STATE_ATTACK_ENEMY_ = Game.State.attack_enemy, __STATE_ATTACK_ATTACK_OBJECT_ = Game.State.dig;
-    const int __STATE_GRAB_OBJECT_ = Game.State.take_food_piece, __STATE_RELEASE_OBJECT_ = Game.State.release, __STATE_GO_HOME_ = Game.State.go_home;
-    const int __STATE_LOOK_AT_POS_ = Game.State.look_at_something, __STATE_SET_PHEROMON_ = Game.State.start_pheromon;
-    const int __STATE_STOP_PHEROMON_ = Game.State.stop_pheromon, __STATE_FEED_LARVA_ = Game.State.feed;
     protected override void Start()
     {
         //Init Params
@@ -54,13 +46,13 @@ public class Insect_Brain : Ant_Brain
     {
         if (!this.is_prefab && this.is_updating)
         {
-            if (this.state == __STATE_SLEEP_)
+            if (this.state == State.stop)
             {
                 this.insect_core.perfom_stop();
                 update_state(this.state);
             }
             else
-            if (this.state == __STATE_IDLE_)
+            if (this.state == State.idle)
             {
                 this.timer -= Time.deltaTime;
 
@@ -71,7 +63,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_GO_TO_)
+            if (this.state == State.wander)
             {
                 // Caste 0 wanders freely over the terrain; caste 1 moves between nest chambers
                 // along the NavMesh.
@@ -95,7 +87,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_GO_TO_NEST_CHAMBER_)
+            if (this.state == State.navigate_to_place)
             {
                 // destiantion_list must not be empty here; each reached chamber is removed from
                 // the front of the list.
@@ -107,7 +99,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_GO_TO_OBJECT_)
+            if (this.state == State.navigate_to_living_object)
             {
                 this.insect_core.navigate_to_postion(this.current_destiantion_object.transform.position, 16);
                 // While follow_loop is set, the insect keeps chasing the object and never leaves
@@ -121,7 +113,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_EAT_FOOD_)
+            if (this.state == State.eat)
             {
                 this.timer -= Time.deltaTime;
                 this.animator.play("eat");
@@ -131,11 +123,11 @@ public class Insect_Brain : Ant_Brain
                     this.timer = 0.7f;
                     // Eating goes straight into grabbing after 0.7 s, so a piece is taken from the
                     // food source.
-                    this.state = __STATE_GRAB_OBJECT_;
+                    this.state = State.take_food_piece;
                 }
             }
             else
-            if (this.state == __STATE_ATTACK_ENEMY_)
+            if (this.state == State.attack_enemy)
             {
                 insect_core.perform_attack(this.current_enemy);
                 if (this.insect_core.enemy_is_defeted)
@@ -144,7 +136,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_ATTACK_ATTACK_OBJECT_)
+            if (this.state == State.dig)
             {
                 insect_core.perform_attack(this.current_destiantion_object);
                 if (this.insect_core.enemy_is_defeted)
@@ -153,7 +145,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_GRAB_OBJECT_)
+            if (this.state == State.take_food_piece)
             {
                 insect_core.perfom_grab();
                 if (this.current_food_source != null)
@@ -166,7 +158,7 @@ public class Insect_Brain : Ant_Brain
                 update_state(this.state);
             }
             else
-            if (this.state == __STATE_RELEASE_OBJECT_)
+            if (this.state == State.release)
             {
                 insect_core.perfom_grab();
                 this.release_timer -= Time.deltaTime;
@@ -178,7 +170,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_GO_HOME_)
+            if (this.state == State.go_home)
             {
                 // Home is a fixed world position rather than the colony's nest entrance.
                 insect_core.navigate_to_postion(new Vector3(468.92f, 121.207f, -11.495f), 16);
@@ -188,7 +180,7 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_LOOK_AT_POS_)
+            if (this.state == State.look_at_something)
             {
                 this.look_at_time -= Time.deltaTime;
                 if (this.look_at_time <= 0)
@@ -197,19 +189,19 @@ public class Insect_Brain : Ant_Brain
                 }
             }
             else
-            if (this.state == __STATE_SET_PHEROMON_)
+            if (this.state == State.start_pheromon)
             {
                 this.is_pheromon_set = true;
                 update_state(this.state);
             }
             else
-            if (this.state == __STATE_STOP_PHEROMON_)
+            if (this.state == State.stop_pheromon)
             {
                 this.is_pheromon_set = false;
                 update_state(this.state);
             }
             else
-            if (this.state == __STATE_FEED_LARVA_)
+            if (this.state == State.feed)
             {
                 this.current_feed_target.GetComponent<Larva_Brain>().get_feed(1);
                 update_state(this.state);

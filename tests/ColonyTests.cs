@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Colony life (issue 6), played through the example's scene 1.</summary>
+/// <summary>Colony life, played through the example's scene 1.</summary>
 public class ColonyTests : GameTest
 {
     static AntColony Colony => Get<AntColony>("Colony");
@@ -43,7 +43,7 @@ public class ColonyTests : GameTest
     [InlineData(2, 40, 10)]
     [InlineData(3, 70, 30)]
     [InlineData(-1, 50, 50)] // no Game_Info: the inspector counts
-    public void Job1_NewColony_SizeGivesForagersAndNestAntsAtEntrance_WinglessQueenAtNest(int size, int foragers, int nest)
+    public void NewColony_SizeGivesForagersAndNestAntsAtEntrance_WinglessQueenAtNest(int size, int foragers, int nest)
     {
         if (size < 0) Host.LoadScene(1);
         else
@@ -79,7 +79,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job2_WorkerRoutine_NestAntsWalkChambersAndRest_ParamsFall_TiredWorkerRecharges()
+    public void WorkerRoutine_NestAntsWalkChambersAndRest_ParamsFall_TiredWorkerRecharges()
     {
         StartNewGame();
         AntColony c = Colony;
@@ -127,7 +127,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job3_Foraging_EatTakePieceTrailCarryReleaseReturn()
+    public void Foraging_EatTakePieceTrailCarryReleaseReturn()
     {
         StartNewGame();
         AntColony c = Colony;
@@ -154,7 +154,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job4_Pheromones_TrailMarksPointToTarget_Expire_FreeAntFollowsToTarget()
+    public void Pheromones_TrailMarksPointToTarget_Expire_FreeAntFollowsToTarget()
     {
         StartNewGame();
         GameObject apple2 = Obj("Apple_2");
@@ -178,7 +178,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job5_Queen_LaysEggsAtAbdomenWhileEnergyLasts_SleepsIdle_MovesWhenCalled()
+    public void Queen_LaysEggsAtAbdomenWhileEnergyLasts_SleepsIdle_MovesWhenCalled()
     {
         StartNewGame();
         Ant_Queen_Brain q = Colony.ant_queen.GetComponent<Ant_Queen_Brain>();
@@ -202,7 +202,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job6_Brood_EggHatches_LarvaFedByNestAnt_GrowsAndPupatesIntoForager()
+    public void Brood_EggHatches_LarvaFedByNestAnt_GrowsAndPupatesIntoForager()
     {
         StartNewGame();
         AntColony c = Colony;
@@ -255,7 +255,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job7_Enemies_SpawnedWaspAttacks_AntMarksAndFightsIt_DeadWaspCarriedIntoFoodSource()
+    public void Enemies_SpawnedWaspAttacks_AntMarksAndFightsIt_DeadWaspCarriedIntoFoodSource()
     {
         StartNewGame();
         Player_Brain pb = Get<Player_Brain>("player");
@@ -329,7 +329,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job8_Orders_Patrol_FollowUnfollow_GuardQueen_GoToPlace_WalkInNest()
+    public void Orders_Patrol_FollowUnfollow_GuardQueen_GoToPlace_WalkInNest()
     {
         StartNewGame();
         AntColony c = Colony;
@@ -370,7 +370,7 @@ public class ColonyTests : GameTest
     }
 
     [Fact]
-    public void Job8_Orders_TurnToPlayer_LookAtAnt_Trophallaxis_QueenFetchesFood()
+    public void Orders_TurnToPlayer_LookAtAnt_Trophallaxis_QueenFetchesFood()
     {
         StartNewGame();
         AntColony c = Colony;

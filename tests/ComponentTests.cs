@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Cameras, HUD, effects, helpers and the wasp (issue 10), played through the example's scene 1.</summary>
+/// <summary>Cameras, HUD, effects, helpers and the wasp, played through the example's scene 1.</summary>
 public class ComponentTests : GameTest
 {
     static Transform Player => Obj("player").transform;
@@ -26,7 +26,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void Job1_Cameras_BehindFirst_FollowSwitch_QueenOffset_TrailLayer_Underground()
+    public void Cameras_BehindFirst_FollowSwitch_QueenOffset_TrailLayer_Underground()
     {
         StartNewGame();
         Assert.True(Obj("Camera_Behind").activeSelf);
@@ -71,7 +71,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void Job1_PreviewCamera_CirclesEntrance_TurnsWithMouse_PausesOnFlag()
+    public void PreviewCamera_CirclesEntrance_TurnsWithMouse_PausesOnFlag()
     {
         StartMenu();
         Get<Text>("NameInput").text = "Test";
@@ -122,7 +122,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void Job2_Hud_Bars_InfoRotation_Toggles_PatrolLabel_GrabbedPiece()
+    public void Hud_Bars_InfoRotation_Toggles_PatrolLabel_GrabbedPiece()
     {
         StartNewGame();
         Assert.Equal("", Get<Text>("Info_Text").text);
@@ -190,7 +190,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void Job3_Effects_DigDustStops_AcidFades_TrailAndFoodSourceVanish()
+    public void Effects_DigDustStops_AcidFades_TrailAndFoodSourceVanish()
     {
         StartNewGame();
         Food_Source apple = Get<Food_Source>("Apple_2");
@@ -290,7 +290,7 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void Job4_Wasp_KeysSetAnimatorBools_CoroutinesFollowUp()
+    public void Wasp_KeysSetAnimatorBools_CoroutinesFollowUp()
     {
         StartNewGame();
         Player.position = Obj("Wasp_Spawner").transform.position; // walking into the nest of wasps

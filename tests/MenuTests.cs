@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu's jobs (issue 5), played through the example's scene 0.</summary>
+/// <summary>The menu's jobs, played through the example's scene 0.</summary>
 public class MenuTests : GameTest
 {
     void WriteSave(string name, string header) { File.WriteAllText(Path.Combine(Host.DataPath, name + "_savegame.dat"), header + "\n"); }
@@ -34,7 +34,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job1_SaveList_ShowsEachSaveByName_InFileOrder()
+    public void SaveList_ShowsEachSaveByName_InFileOrder()
     {
         WriteSave("Alpha", "1;0"); WriteSave("Beta", "1;0");
         StartMenu();
@@ -47,7 +47,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job2_SelectColoursAndShowsSave_DeleteRemovesItsFile()
+    public void SelectColoursAndShowsSave_DeleteRemovesItsFile()
     {
         WriteSave("Alpha", "1;0"); WriteSave("Beta", "1;0");
         StartMenu();
@@ -69,7 +69,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job3_NewGame_StoresNameModeSize_AndOpensSelector()
+    public void NewGame_StoresNameModeSize_AndOpensSelector()
     {
         StartMenu();
         Assert.True(Shown("NewGamePanel"));   // no saves: the new-game panel instead of the list
@@ -86,7 +86,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job4_Species_NextShowsName_BackReturns_GoLoadsScene1()
+    public void Species_NextShowsName_BackReturns_GoLoadsScene1()
     {
         StartMenu();
         TypeNewGame("Colony1", 0, 0);
@@ -105,7 +105,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job5_PlaySave_LoadsSceneFromHeader_AfterRewardedVideo()
+    public void PlaySave_LoadsSceneFromHeader_AfterRewardedVideo()
     {
         // Header 2 rather than 1: read_ant_species falls back to 1, so only another index shows the header is read.
         WriteSave("Colony1", "2;0");
@@ -120,7 +120,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job6_Panels_ToggleAsHandlersSay_LinksOpenTheirUrl()
+    public void Panels_ToggleAsHandlersSay_LinksOpenTheirUrl()
     {
         WriteSave("Colony1", "1;0");
         StartMenu();
@@ -153,7 +153,7 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData("QuitButton")]
     [InlineData("SettingsButton", "ExitButton")]
-    public void Job6_QuitAndExit_EndTheRun(params string[] clicks)
+    public void QuitAndExit_EndTheRun(params string[] clicks)
     {
         StartMenu();
         foreach (string c in clicks) { Assert.False(Host.Quit); Click(c); }
@@ -163,7 +163,7 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData("AdYesButton")]
     [InlineData("AdNoButton")]
-    public void Job7_ConsentAskedOnFirstStartOnly(string answer)
+    public void ConsentAskedOnFirstStartOnly(string answer)
     {
         Host.LoadScene(0);
         Host.Frame();
@@ -181,7 +181,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job7_GameInfoAndAdmanager_OnceEach_SurviveLoad_ReusedOnReturn()
+    public void GameInfoAndAdmanager_OnceEach_SurviveLoad_ReusedOnReturn()
     {
         StartMenu();
         Game_Info info = Info();

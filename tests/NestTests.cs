@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The nest view and colony management (issue 8), played through the example's scene 1.</summary>
+/// <summary>The nest view and colony management, played through the example's scene 1.</summary>
 public class NestTests : GameTest
 {
     static readonly Vector3 Entrance = new Vector3(481, 113, -10), Larva = new Vector3(501, 113, -10);
@@ -62,7 +62,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job1_NestView_SwapsCanvases_PlacesCamera_MarksQueenAndFood_BackRestores()
+    public void NestView_SwapsCanvases_PlacesCamera_MarksQueenAndFood_BackRestores()
     {
         StartNewGame();
         Vector3 start = Cam().transform.position;
@@ -151,7 +151,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job2_Chambers_TapMarks_QueenMoves_DeleteRemovesEndChamber_ClearSelection()
+    public void Chambers_TapMarks_QueenMoves_DeleteRemovesEndChamber_ClearSelection()
     {
         StartNewGame();
         OpenNestView();
@@ -197,7 +197,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job3_Sandbox_TapOnStarter_OpensBuildPanel_BuiltChamberActiveAtOnce()
+    public void Sandbox_TapOnStarter_OpensBuildPanel_BuiltChamberActiveAtOnce()
     {
         StartSandbox();
         OpenNestView();
@@ -240,7 +240,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job4_Creator_AddsEachKindAtTheMarker_IntoItsList()
+    public void Creator_AddsEachKindAtTheMarker_IntoItsList()
     {
         StartSandbox();
         OpenNestView();
@@ -263,7 +263,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job6_SkipDigViaAd_ShowsTheAd_RemovesTheWall()
+    public void SkipDigViaAd_ShowsTheAd_RemovesTheWall()
     {
         GameObject rock = StartDigging();
         Chamber cave = Colony().nest_info.chmaber_list.Last().GetComponent<Chamber>();
@@ -314,7 +314,7 @@ public class NestTests : GameTest
     }
 
     [Fact]
-    public void Job5_ColonyPanel_ShowsCounts_SliderMovesAnts_MainMenu()
+    public void ColonyPanel_ShowsCounts_SliderMovesAnts_MainMenu()
     {
         StartNewGame();
         AntColony c = Colony();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The player ant's jobs (issue 7), played through the example's scene 1.</summary>
+/// <summary>The player ant's jobs, played through the example's scene 1.</summary>
 public class PlayerTests : GameTest
 {
     static Player_Brain Brain => Get<Player_Brain>("player");
@@ -71,7 +71,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job1_Moving_AxesMoveAndTurn_JumpAndFlyLiftAndLower()
+    public void Moving_AxesMoveAndTurn_JumpAndFlyLiftAndLower()
     {
         StartNewGame();
         Hold("Vertical", 1, 1);
@@ -128,7 +128,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job2_Focus_NearFoodSourceMandibleGreen_DropsOutOfRange()
+    public void Focus_NearFoodSourceMandibleGreen_DropsOutOfRange()
     {
         StartNewGame();
         Place(new Vector3(470, 120, 50), 0);
@@ -143,7 +143,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job3_Mandible_GrabShowsPanelAndRelease_EatGivesPiece()
+    public void Mandible_GrabShowsPanelAndRelease_EatGivesPiece()
     {
         StartNewGame();
         GameObject piece = PieceAhead();
@@ -191,7 +191,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job4_Consume_AddsHalfCappedAtOne_HalvesPiece_DropsAtQuarter()
+    public void Consume_AddsHalfCappedAtOne_HalvesPiece_DropsAtQuarter()
     {
         StartNewGame();
         Wait(8.5f);                                        // just past the first 10 s energy tick
@@ -229,7 +229,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job5_Characters_UnpaidGate_QueenLaysEggAboveHalfEnergy_EggHatches()
+    public void Characters_UnpaidGate_QueenLaysEggAboveHalfEnergy_EggHatches()
     {
         StartNewGame();
         Click("Character_Button"); Click("Char_Male_Button");
@@ -260,7 +260,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job6_Health_EnergyThenHealthFall_DeathStops_RespawnRestoresAfterAd()
+    public void Health_EnergyThenHealthFall_DeathStops_RespawnRestoresAfterAd()
     {
         StartNewGame();
         Wait(8);
@@ -289,7 +289,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job7_Pheromones_MarkAtPlayerAlongFacing_WaypointsAndLifeTimeFromPanel()
+    public void Pheromones_MarkAtPlayerAlongFacing_WaypointsAndLifeTimeFromPanel()
     {
         StartNewGame();
         WalkToApple();
@@ -320,7 +320,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job8_AntOrders_WalkUpOrTap_PanelShowsAntAndTurnsIt_FollowUnfollowSwitch()
+    public void AntOrders_WalkUpOrTap_PanelShowsAntAndTurnsIt_FollowUnfollowSwitch()
     {
         StartNewGame();
         Place(new Vector3(481, 113, -24), 180);
@@ -378,7 +378,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job9_Dig_ShowsProgress_PieceInMandible_BlockMovesATenth()
+    public void Dig_ShowsProgress_PieceInMandible_BlockMovesATenth()
     {
         StartNewGame();
         GameObject rock = PlaceCave("Cave_Small", false, new Vector3(481, 113, -100)).rock[0];
@@ -428,7 +428,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void Job10_Build_PanelAtStarter_ChosenCaveDugThenBuiltAtDock()
+    public void Build_PanelAtStarter_ChosenCaveDugThenBuiltAtDock()
     {
         StartNewGame();
         GameObject starter = QueenStarter();

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Saving, loading and the graphics settings (issue 9), played through the example's scenes.</summary>
+/// <summary>Saving, loading and the graphics settings, played through the example's scenes.</summary>
 public class SaveTests : GameTest
 {
     string SavePath(string name) => Path.Combine(Host.DataPath, name + "_savegame.dat");
@@ -52,7 +52,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void Job1_SaveYes_WritesTheColony_AndListsItInTheMenu()
+    public void SaveYes_WritesTheColony_AndListsItInTheMenu()
     {
         StartNewGame("Colony1");
         GrowColony();
@@ -109,7 +109,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void Job2_PlayingTheSave_RestoresTheColony()
+    public void PlayingTheSave_RestoresTheColony()
     {
         StartNewGame("Colony1");
         GrowColony();
@@ -206,7 +206,7 @@ public class SaveTests : GameTest
     static float[] Sliders() => new[] { "Density_Slider", "Render_Distance_Slider", "View_Distance_Slider", "Shadow_Slider" }.Select(n => Get<Slider>(n).value).ToArray();
 
     [Fact]
-    public void Job3_Presets_MoveSliders_ApplySavesAndApplies_NextStartReadsThem()
+    public void Presets_MoveSliders_ApplySavesAndApplies_NextStartReadsThem()
     {
         StartNewGame("Colony1");
         AssertScene(0, 33, 50, 0);                            // first run: the low preset
@@ -235,7 +235,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void Job4_SettingsCanvasAndBuyPanel_Toggle()
+    public void SettingsCanvasAndBuyPanel_Toggle()
     {
         StartNewGame("Colony1");
         Canvas hud = Get<Canvas>("Player_UI"), settings = Get<Canvas>("Settings_UI"), nest = Get<Canvas>("Nest_UI");
