@@ -94,15 +94,10 @@ public class AntColony : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies when any of carbon, water or larva food is at or below 0.5. The timer is then set to
-    /// 60.
+    /// Sets the next food check 60 seconds ahead.
     /// </summary>
     void check_food_res()
     {
-        if (food_carbon <= 0.5 || water_level <= 0.5 || larva_food <= 0.5)
-        {
-            int nest_size = nest_ant.Count;
-        }
         food_check_time = 60;
     }
 

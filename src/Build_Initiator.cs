@@ -111,9 +111,9 @@ public class Build_Initiator : MonoBehaviour
     /// </summary>
     public GameObject set_cave(GameObject prefab) // all created cave have the same schema 
     {
-        GameObject cave = Instantiate(prefab) as GameObject;
+        GameObject cave = Instantiate(prefab);
 
-        Transform dock_in = Find_Dock_one(cave);
+        Transform dock_in = Find_Dock_in(cave);
         cave.transform.rotation = transform.transform.rotation;
         cave.transform.Rotate(new Vector3(0, 180, 0));  // rotate to right intertion 
         cave.transform.position = stick_point.transform.position + (cave.transform.position - dock_in.transform.position);
@@ -146,18 +146,18 @@ public class Build_Initiator : MonoBehaviour
         return collider_hit;
     }
 
-    Transform Find_Dock_one(GameObject cave)
+    Transform Find_Dock_in(GameObject cave)
     {
-        Transform d_in = null;
+        Transform dock_in = null;
         for (int i = 0; i < cave.transform.childCount; i++)
         {
             if (cave.transform.GetChild(i).name == "Dock_in")
             {
-                d_in = cave.transform.GetChild(i);
+                dock_in = cave.transform.GetChild(i);
                 break;
             }
         }
-        return d_in;
+        return dock_in;
     }
 
 }

@@ -45,7 +45,6 @@ public class CameraFollow : MonoBehaviour
         }
         else
         {
-            Quaternion finalQ = Quaternion.Euler(new Vector3(0, target.rotation.eulerAngles.y, 0));
             // Multiplying on the right pitches by x_rot around the target's own X axis.
             transform.rotation = target.rotation * Quaternion.Euler(new Vector3(x_rot, 0, 0));
         }

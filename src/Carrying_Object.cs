@@ -113,19 +113,19 @@ public class Carrying_Object : MonoBehaviour
                     if (ant != null)
                     {
 
-                        Vector3 p = carryier_transform[transform_current_pos].position - (ant.GetComponent<Ant_Brain>().mandidel_transform.position - ant.GetComponent<Ant_Brain>().transform.position);
+                        Vector3 ant_pos = carryier_transform[transform_current_pos].position - (ant.GetComponent<Ant_Brain>().mandidel_transform.position - ant.GetComponent<Ant_Brain>().transform.position);
                         float y;
 
                         if (!is_in_nest)
                         {
-                            y = ant.GetComponent<Ant_Brain>().terrain.SampleHeight(p);
+                            y = ant.GetComponent<Ant_Brain>().terrain.SampleHeight(ant_pos);
                         }
                         else
                         {
                             y = hit.point.y;
                         }
 
-                        ant.transform.position = new Vector3(p.x, y, p.z);
+                        ant.transform.position = new Vector3(ant_pos.x, y, ant_pos.z);
                         transform_current_pos += 1;
 
 

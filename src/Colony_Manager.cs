@@ -44,9 +44,6 @@ public class Colony_Manager : MonoBehaviour
     /// </summary>
     public void adjust_ant_ratio()
     {
-        var n1 = colony.fouragier_ant.Count;
-        var n2 = colony.nest_ant.Count;
-
         // The slider value is truncated to a whole number of bees.
         int nr = (int)ant_ratio.value;
 
@@ -59,12 +56,12 @@ public class Colony_Manager : MonoBehaviour
             // slider maximum set in become_active keeps the target within the total.
             for(int i=0; i < -1 * p; i++)
             {
-                var b = colony.fouragier_ant[0];
+                var ant = colony.fouragier_ant[0];
                 colony.fouragier_ant.RemoveAt(0);
-                b.caste = 1;
+                ant.caste = AntData.CASTE.worker;
                 // Each moved bee has its caste changed before its brain is reset.
-                b.reset_brain();
-                colony.nest_ant.Add(b);
+                ant.reset_brain();
+                colony.nest_ant.Add(ant);
             }
             
         }
@@ -73,13 +70,13 @@ public class Colony_Manager : MonoBehaviour
         {
             for (int i = 0; i < p; i++)
             {
-                var b = colony.nest_ant[0];
+                var ant = colony.nest_ant[0];
                 colony.nest_ant.RemoveAt(0);
-                b.caste = 0;
-                b.reset_brain();
+                ant.caste = 0;
+                ant.reset_brain();
                 // New scouts are sent towards the nest entrance.
-                b.go_to(colony.nest_entrance.transform.position, 3f);
-                colony.fouragier_ant.Add(b);
+                ant.go_to(colony.nest_entrance.transform.position, 3f);
+                colony.fouragier_ant.Add(ant);
             }
 
         }

@@ -38,7 +38,7 @@ public class CreatorPanel : MonoBehaviour
         if (cam_mover.current_marker != null)
         {
             var new_ant = Instantiate(loader.pregab_ant);
-            new_ant.GetComponent<Ant_Brain>().caste = 1;
+            new_ant.GetComponent<Ant_Brain>().caste = AntData.CASTE.worker;
             new_ant.transform.position = cam_mover.current_marker.transform.position;
             colony.nest_ant.Add(new_ant.GetComponent<Ant_Brain>());
             new_ant.GetComponent<Ant_Brain>().is_updating = true;

@@ -50,7 +50,6 @@ public class Data_Manager : MonoBehaviour
 
         using (StreamReader inp = new StreamReader(save_game_pth))
             {
-                string[] text = new string[File.ReadAllLines(save_game_pth).Length];
                 string line_text;
                 while ((line_text = inp.ReadLine()) != null)
                 {     
@@ -72,9 +71,6 @@ public class Data_Manager : MonoBehaviour
         
          using (StreamReader inp = new StreamReader(save_game_pth))
             {
-                // The file is read twice, once to size this array, so the array length always
-                // matches the line count.
-                string[] text = new string[File.ReadAllLines(save_game_pth).Length];
                 string line_text;
                 int i=0;
                 while ((line_text = inp.ReadLine()) != null)
@@ -82,17 +78,15 @@ public class Data_Manager : MonoBehaviour
                     
                     if(i > 0)
                     {
-                    text[i] = line_text;
-                    
 
-                    string[] a = text[i].Split(';');
-                    string type = a[0];
+                    string[] fields = line_text.Split(';');
+                    string type = fields[0];
                     // float.Parse uses the current culture, as does the float-to-string conversion
                     // in save_game, so a save only reads back correctly under matching culture
                     // settings.
-                    float pos_x = float.Parse(a[1]);
-                    float pos_y = float.Parse(a[2]);
-                    float pos_z = float.Parse(a[3]);
+                    float pos_x = float.Parse(fields[1]);
+                    float pos_y = float.Parse(fields[2]);
+                    float pos_z = float.Parse(fields[3]);
 
 
 
@@ -100,36 +94,33 @@ public class Data_Manager : MonoBehaviour
                     if(type == "p")
                     {
                         player.transform.position = new Vector3(pos_x,pos_y, pos_z);
-                        player.GetComponent<Player_Brain>().enegy_level = float.Parse(a[4]);
+                        player.GetComponent<Player_Brain>().enegy_level = float.Parse(fields[4]);
                     }
                     if(type == "a")
                     {
-                        // All bee types come back with animal 1; stage is the fifth field, 1 for
+                        // Each bee line comes back as one bee; the caste is the fifth field, 1 for
                         // nest bees and 0 for scouts as written by save_game.
-                        int stage = int.Parse(a[4]);
-                        int animal = 1;
+                        int caste = int.Parse(fields[4]);
 
-                        generator.generate_ants( animal, stage, generator.pregab_ant, new Vector3(pos_x,pos_y,pos_z), false, true);
+                        generator.generate_ants( 1, caste, generator.pregab_ant, new Vector3(pos_x,pos_y,pos_z), false, true);
                         
                         
                     }
 
                     if(type == "aq")
                     {
-                        int stage = int.Parse(a[4]);
-                        int animal = 1;
+                        int caste = int.Parse(fields[4]);
 
-                        generator.generate_ants( animal, stage, generator.pregab_queen, new Vector3(pos_x,pos_y,pos_z), false, true);
+                        generator.generate_ants( 1, caste, generator.pregab_queen, new Vector3(pos_x,pos_y,pos_z), false, true);
                         
                         
                     }
 
                     if(type == "am")
                     {
-                        int stage = int.Parse(a[4]);
-                        int animal = 1;
+                        int caste = int.Parse(fields[4]);
 
-                        generator.generate_ants( animal, stage, generator.prefab_male, new Vector3(pos_x,pos_y,pos_z), false, true);
+                        generator.generate_ants( 1, caste, generator.prefab_male, new Vector3(pos_x,pos_y,pos_z), false, true);
                         
                         
                     }
@@ -138,7 +129,7 @@ public class Data_Manager : MonoBehaviour
                     // coordinates.
                     if(type == "q")
                     {
-                    int stage = int.Parse(a[4]);
+                    int stage = int.Parse(fields[4]);
                     generator.generate_queens(1, 1, generator.pregab_queen, colony.nest.transform.position,true);
 
                     }
@@ -147,7 +138,7 @@ public class Data_Manager : MonoBehaviour
                     {
                         // Larva fields five and six are growth and food, in the order save_game
                         // writes them; generate_larvas takes food before growth.
-                        generator.generate_larvas(1, new Vector3(pos_x,pos_y, pos_z), float.Parse(a[5]), float.Parse(a[4]));
+                        generator.generate_larvas(1, new Vector3(pos_x,pos_y, pos_z), float.Parse(fields[5]), float.Parse(fields[4]));
                     }
 
                     if(type == "f")
@@ -164,10 +155,10 @@ public class Data_Manager : MonoBehaviour
                     {
                         // Nest lines carry a chamber name, an active flag, then optional rock
                         // scales, three fields a rock in the chamber's rock order.
-                        generator.generate_nest(a[4], bool.Parse(a[5]), new Vector3(pos_x,pos_y, pos_z));
+                        generator.generate_nest(fields[4], bool.Parse(fields[5]), new Vector3(pos_x,pos_y, pos_z));
                         var rocks = nest.chmaber_list[nest.chmaber_list.Count - 1].GetComponent<Chamber>().rock;
-                        for (int r = 0; r < rocks.Count && 8 + r * 3 < a.Length; r++)
-                            rocks[r].transform.localScale = new Vector3(float.Parse(a[6 + r * 3]), float.Parse(a[7 + r * 3]), float.Parse(a[8 + r * 3]));
+                        for (int r = 0; r < rocks.Count && 8 + r * 3 < fields.Length; r++)
+                            rocks[r].transform.localScale = new Vector3(float.Parse(fields[6 + r * 3]), float.Parse(fields[7 + r * 3]), float.Parse(fields[8 + r * 3]));
                     }
 
 
@@ -196,9 +187,9 @@ public class Data_Manager : MonoBehaviour
                     }
                     else
                     {
-                        var b = line_text.Split(';');
+                        var header = line_text.Split(';');
 
-                        is_sandbox_mode = int.Parse(b[1]);
+                        is_sandbox_mode = int.Parse(header[1]);
                     }
 
                     i=i+1;
@@ -255,7 +246,7 @@ public class Data_Manager : MonoBehaviour
                 {
                     if(k != null)
                     {
-                    // Male and scout lines carry stage 0 and nest and princess lines 1, which on
+                    // Male and scout lines carry caste 0 and nest and princess lines 1, which on
                     // load decides which list the bee goes into.
                     outputFile.WriteLine("am;"+k.transform.position.x+";"+k.transform.position.y+";"+k.transform.position.z+";"+0.ToString());
                     }
@@ -310,32 +301,32 @@ public class Data_Manager : MonoBehaviour
                         outputFile.WriteLine("e;"+k.transform.position.x+";"+k.transform.position.y+";"+k.transform.position.z);
                     }
                 }
-                int p =0;
+                int chamber_index =0;
                 if (nest.chmaber_list != null)
                 {
                     foreach (var k in nest.chmaber_list)
                     {
                         // The first four chambers are never saved; only from the fifth on are they
                         // written.
-                        if (p > 3)
+                        if (chamber_index > 3)
                         {
                             Debug.Log("test");
                             // Removes the last seven characters of the object name, so names
                             // shorter than seven characters throw here.
-                            var rk = k.name.Substring(0, k.name.Length-7);
-                            var rk_rock= "";
+                            var chamber_name = k.name.Substring(0, k.name.Length-7);
+                            var rock_scales= "";
                             if (!k.GetComponent<Chamber>().is_active)
                             {
                                 // Rock scales are written only for inactive chambers, each as
                                 // three more fields after the active flag.
-                                foreach (var v in k.GetComponent<Chamber>().rock)
+                                foreach (var rock in k.GetComponent<Chamber>().rock)
                                 {
-                                    rk_rock = rk_rock + ";"+ v.transform.localScale.x + ";" + v.transform.localScale.y + ";" + v.transform.localScale.z;
+                                    rock_scales = rock_scales + ";"+ rock.transform.localScale.x + ";" + rock.transform.localScale.y + ";" + rock.transform.localScale.z;
                                 }
                             }
-                            outputFile.WriteLine("n;" + k.transform.position.x + ";" + k.transform.position.y + ";" + k.transform.position.z + ";" + rk + ";" +k.GetComponent<Chamber>().is_active.ToString() + rk_rock);
+                            outputFile.WriteLine("n;" + k.transform.position.x + ";" + k.transform.position.y + ";" + k.transform.position.z + ";" + chamber_name + ";" +k.GetComponent<Chamber>().is_active.ToString() + rock_scales);
                         }
-                        p++;
+                        chamber_index++;
 
                     }
 

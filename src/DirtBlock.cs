@@ -40,8 +40,6 @@ public class DirtBlock : MonoBehaviour
         dirt_obj.GetComponent<Rigidbody>().useGravity = true;
         dirt_obj.GetComponent<Rigidbody>().isKinematic = false;
         dirt_obj.transform.position = pos;
-        float rand_size = 0f;
-        dirt_obj.transform.localScale += new Vector3(rand_size, rand_size, rand_size);
 
     }
 

@@ -21,19 +21,19 @@ public class Egg : MonoBehaviour
         // Each egg hatches after a random 30 to 90 seconds.
         StartCoroutine(becoome_larva(Random.Range(30f, 90f)));
     }
-    IEnumerator becoome_larva(float i)
+    IEnumerator becoome_larva(float delay)
     {
         
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
 
         // Prefab templates run the timer but never hatch, so only placed eggs become larvae.
         if(!is_prefab)
         {
             msg_system.Add_new_Message(3);
-            var l = Instantiate(larva_prefab);
-            l.transform.position = transform.position;
+            var larva = Instantiate(larva_prefab);
+            larva.transform.position = transform.position;
             // The new larva is marked as not a template so that it grows.
-            l.GetComponent<Larva_Brain>().is_prefab=false;
+            larva.GetComponent<Larva_Brain>().is_prefab=false;
             Destroy(this.gameObject);
         }
         

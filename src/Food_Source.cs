@@ -26,13 +26,13 @@ public class Food_Source : MonoBehaviour
         // using this object's height.
         for(int i = 0; i < segments; i++)
         {
-            var at = 2f*Mathf.PI /segments * i;
-            var x = pointer_radius* Mathf.Sin(at);
-            var y = pointer_radius* Mathf.Cos(at);
+            var angle = 2f*Mathf.PI /segments * i;
+            var x = pointer_radius* Mathf.Sin(angle);
+            var z = pointer_radius* Mathf.Cos(angle);
 
 
 
-            Vector3 new_v = new Vector3(x,transform.position.y, y);
+            Vector3 new_v = new Vector3(x,transform.position.y, z);
             pos_list.Add(new_v);
         }
 

@@ -21,7 +21,6 @@ public class Grabable_Object : MonoBehaviour
     public string type = "default";
     public string piece_name = "";
     Rigidbody body;
-    MeshCollider col;
 
     bool is_static;
 
@@ -30,7 +29,6 @@ public class Grabable_Object : MonoBehaviour
     void Start()
     {
         body = GetComponent<Rigidbody>();
-        col = GetComponent<MeshCollider>();
     }
 
     void FixedUpdate()

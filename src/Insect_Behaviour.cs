@@ -39,14 +39,14 @@ public class Insect_Behaviour : Ant_Behaviour
 
 
     }
-    public override void Detect_enemy(GameObject insect)
+    public override void Detect_enemy(GameObject enemy)
     {
         // An insect attacks when it is free, when it is searching for a trail, or whenever the
         // target is the player.
-        if (!ant.is_busy() || this.look_for_pheromon || (insect.GetComponent<Player_Brain>() != null))
+        if (!ant.is_busy() || this.look_for_pheromon || (enemy.GetComponent<Player_Brain>() != null))
         {
             ant.stop();
-            ant.attack_enemy(insect);
+            ant.attack_enemy(enemy);
             ant.Idle();
         }
     }

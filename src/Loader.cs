@@ -68,7 +68,7 @@ public class Loader : MonoBehaviour {
             // Foragers use standad_caste and can roll soldiers, while nest ants use caste 1 and
             // never do; all spawn at the nest entrance.
             generate_ants (n_foruaier, standad_caste, pregab_ant, this.colony.nest_entrance.transform.position, false, true);
-            generate_ants (n_nest, 1, pregab_ant, this.colony.nest_entrance.transform.position, false, false);
+            generate_ants (n_nest, AntData.CASTE.worker, pregab_ant, this.colony.nest_entrance.transform.position, false, false);
             // The queen flag keeps her scale fixed.
             generate_queens (1, 1, pregab_queen, this.colony.nest.transform.position, true);
         } else {
@@ -179,12 +179,12 @@ public class Loader : MonoBehaviour {
             // A roll above 1 in the range 0.7 to 1.5, about 62 percent of the time, makes a
             // soldier when soldiers are allowed; the same roll also sets the scale.
             float rand = Random.Range (0.7f, 1.5f);
-            GameObject ant_type = species;
+            GameObject ant_prefab = species;
 
             if (solderi == true && rand > 1f)
-                ant_type = prefab_soldier;
+                ant_prefab = prefab_soldier;
 
-            GameObject new_ant = Instantiate (ant_type);
+            GameObject new_ant = Instantiate (ant_prefab);
             new_ant.GetComponent<Ant_Brain> ().set_caste (type);
             new_ant.GetComponent<Ant_Brain> ().is_updating = true;
             new_ant.transform.position = pos;
@@ -224,9 +224,7 @@ public class Loader : MonoBehaviour {
 
         for (int i = 0; i < N; i++) {
 
-            GameObject new_ant = new GameObject ();
-
-            new_ant = Instantiate (GameObject.Find (species));
+            GameObject new_ant = Instantiate (GameObject.Find (species));
             new_ant.GetComponent<Ant_Brain> ().caste = type;
             new_ant.transform.position = init_pos;
             colony.number_of_ants++;

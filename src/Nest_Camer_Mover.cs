@@ -175,8 +175,8 @@ public class Nest_Camer_Mover : MonoBehaviour {
         int i = 0;
         // The loop breaks right after RemoveAt, which keeps the foreach enumerator from being
         // advanced over the changed list.
-        foreach (GameObject gg in colony.nest_info.chmaber_list) {
-            if (gg == current_selcted_chamber) {
+        foreach (GameObject chamber in colony.nest_info.chmaber_list) {
+            if (chamber == current_selcted_chamber) {
                 colony.nest_info.chmaber_list.RemoveAt (i);
                 Destroy (current_selcted_chamber);
                 break;

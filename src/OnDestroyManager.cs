@@ -15,39 +15,39 @@ public class OnDestroyManager : MonoBehaviour
     void Start()
     {
 
-        GameObject gg= GameObject.Find("Game_Info");
-        if(gg==null){
-         GameObject new_gg= new GameObject();
-         new_gg.AddComponent<Game_Info>();
+        GameObject game_info= GameObject.Find("Game_Info");
+        if(game_info==null){
+         GameObject new_game_info= new GameObject();
+         new_game_info.AddComponent<Game_Info>();
          // The name has to be exactly this, because other scripts look the object up by this name.
-         new_gg.name="Game_Info";
-         ui_comtroler.info= new_gg.GetComponent<Game_Info>();
-         scene_manager.info= new_gg.GetComponent<Game_Info>();
+         new_game_info.name="Game_Info";
+         ui_comtroler.info= new_game_info.GetComponent<Game_Info>();
+         scene_manager.info= new_game_info.GetComponent<Game_Info>();
 
 
         }
          else {
-             ui_comtroler.info=gg.GetComponent<Game_Info>();
-              scene_manager.info=gg.GetComponent<Game_Info>();
+             ui_comtroler.info=game_info.GetComponent<Game_Info>();
+              scene_manager.info=game_info.GetComponent<Game_Info>();
          }
 
-       GameObject gg2=GameObject.Find("Admanager");
+       GameObject admanager=GameObject.Find("Admanager");
 
-       if(gg2==null){
-         GameObject gg3= new GameObject();
-         gg3.name="Admanager";
-         gg3.AddComponent<AdManager>();
-         gg3.GetComponent<AdManager>().ad_consent_dialog=Adpopup;
-         scene_manager.admanager=gg3.GetComponent<AdManager>();
-         adma=gg3.GetComponent<AdManager>();
+       if(admanager==null){
+         GameObject new_admanager= new GameObject();
+         new_admanager.name="Admanager";
+         new_admanager.AddComponent<AdManager>();
+         new_admanager.GetComponent<AdManager>().ad_consent_dialog=Adpopup;
+         scene_manager.admanager=new_admanager.GetComponent<AdManager>();
+         adma=new_admanager.GetComponent<AdManager>();
          adma.check_for_consent();
         }else {
          // The existing manager gets this scene's popup before the consent check, because the
          // earlier dialog belongs to the previous scene.
-         gg2.GetComponent<AdManager>().ad_consent_dialog=Adpopup;
-         gg2.GetComponent<AdManager>().check_for_consent();
-         scene_manager.admanager=gg2.GetComponent<AdManager>();
-         adma=gg2.GetComponent<AdManager>();
+         admanager.GetComponent<AdManager>().ad_consent_dialog=Adpopup;
+         admanager.GetComponent<AdManager>().check_for_consent();
+         scene_manager.admanager=admanager.GetComponent<AdManager>();
+         adma=admanager.GetComponent<AdManager>();
          adma.check_for_consent();
 
         }

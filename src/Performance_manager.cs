@@ -29,7 +29,6 @@ public class Performance_manager : MonoBehaviour {
         float density = PlayerPrefs.GetFloat ("density", 33f);
         float viewdist = PlayerPrefs.GetFloat ("viewdist", 50f);
         float renderdist = PlayerPrefs.GetFloat ("renderdist", 0);
-        int quli = PlayerPrefs.GetInt ("quality", 0);
         quliaty_mode=PlayerPrefs.GetInt ("quality_mode", 0);
         float shadow = PlayerPrefs.GetFloat ("shadow", 0);
 
@@ -108,17 +107,17 @@ public class Performance_manager : MonoBehaviour {
         float basemap_dist = Silder_renderdist.value;
         float billboard_start = Silder_destnity.value;
         // Silder_res is optional, as in loading; without it the quality level stays as it is.
-        float resolution_scale = Silder_res != null ? Silder_res.value : QualitySettings.GetQualityLevel ();
+        float quality_level = Silder_res != null ? Silder_res.value : QualitySettings.GetQualityLevel ();
 
         PlayerPrefs.SetFloat ("density", billboard_start);
         PlayerPrefs.SetFloat ("viewdist", view_dist);
         PlayerPrefs.SetFloat ("renderdist", basemap_dist);
         PlayerPrefs.SetInt ("quality", QualitySettings.GetQualityLevel ());
-        PlayerPrefs.SetFloat ("shadow",  resolution_scale);
+        PlayerPrefs.SetFloat ("shadow",  quality_level);
         PlayerPrefs.SetInt ("quality_mode", this.quliaty_mode);
         PlayerPrefs.Save ();
         if (terrain != null)
-            set_terrain_parameters (basemap_dist, billboard_start, view_dist, quliaty_mode, true, terrain.treeDistance, (int) resolution_scale, false);
+            set_terrain_parameters (basemap_dist, billboard_start, view_dist, quliaty_mode, true, terrain.treeDistance, (int) quality_level, false);
     }
 
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Game;
 
 public class Player_Brain : MonoBehaviour
 {
@@ -39,7 +40,7 @@ public class Player_Brain : MonoBehaviour
     public Animator_Object animator_male;
     public GameObject Enemey_txt;
     public Image bar;
-    private Vector3 start_trafo;
+    private Vector3 start_position;
     public GameObject wing;
     public int current_chracter;
     public Camera_Manager camera_manager;
@@ -118,7 +119,7 @@ public class Player_Brain : MonoBehaviour
         info_dialog.SetActive(false);
         btn_egg.SetActive(false);
 
-        start_trafo = transform.position;
+        start_position = transform.position;
     }
     public void change_character()
     {
@@ -196,11 +197,9 @@ public class Player_Brain : MonoBehaviour
 
     }
   
-    private bool calc_heading_angle(Transform target)
+    private bool is_out_of_focus_range(Transform target)
     {
-        // Only the distance decides the result; the angle is computed but unused. True means the
-        // focused object is out of range and focus must be dropped.
-        float angle = Vector3.Angle(Vector3.Normalize(target.position - mandibula_trans.position), this.transform.forward);
+        // True means the focused object is out of range and focus must be dropped.
         float dis = Vector3.Distance(target.transform.position, mandibula_trans.position);
 		// min_focus_distance is set per target by set_on_focus_object, so each kind of object
 		// keeps its own range (for example 18 for a live insect, 16 for a food source).
@@ -315,7 +314,7 @@ public class Player_Brain : MonoBehaviour
             }
             if (is_activ)
             {
-                if (focused_object == null || calc_heading_angle(focused_object.transform))
+                if (focused_object == null || is_out_of_focus_range(focused_object.transform))
                 {
                     focused_object = null;
                     if (interact_marker != null)
@@ -347,11 +346,6 @@ public class Player_Brain : MonoBehaviour
 
                 }
             }
-        }
-
-        if (pheromon_button.gameObject.active)
-        {
-            float dis = Vector3.Distance(transform.position, colony.nest_entrance_pos);
         }
     }
 
@@ -393,14 +387,14 @@ public class Player_Brain : MonoBehaviour
         GetComponent<Player_Movement>().enabled = false;
 
         StartCoroutine(respawn());
-        transform.position = start_trafo;
+        transform.position = start_position;
 
     }
   public IEnumerator respawn()
     {
         yield return new WaitForSeconds(2f);
         Debug.Log("5");
-        transform.position = start_trafo;
+        transform.position = start_position;
         die_diag.SetActive(false);
         mover.is_stop = false;
         GetComponent<Player_Movement>().enabled = true;
@@ -408,7 +402,7 @@ public class Player_Brain : MonoBehaviour
     }
     public void respawn_cklciked()
     {
-        transform.position = start_trafo;
+        transform.position = start_position;
         GetComponent<Player_Movement>().enabled = false;
 
         StartCoroutine(respawn());
@@ -418,10 +412,10 @@ public class Player_Brain : MonoBehaviour
     /// The mandible button signals focus by turning green and is never hidden. Other buttons signal
     /// focus by being shown. Update's release logic relies on this difference.
     /// </summary>
-    private void set_on_focus_object(GameObject obj,float d, Button btn)
+    private void set_on_focus_object(GameObject obj,float focus_distance, Button btn)
     {
         current_focus_button = btn;
-        min_focus_distance = d;
+        min_focus_distance = focus_distance;
         focused_object = obj;
         if (current_focus_button == mandibel_button)
         {
@@ -447,13 +441,13 @@ public class Player_Brain : MonoBehaviour
             interact_marker.transform.up = focused_object.transform.up;
             interact_marker.transform.SetParent(focused_object.transform);
 
-            Ant_Brain ab = focused_object.GetComponent<Ant_Brain>();
+            Ant_Brain ant = focused_object.GetComponent<Ant_Brain>();
 
-            txt_health.text = "Health: " + ((int)(ab.health_level * 100)).ToString() + " %";
-            txt_enegy.text = "Energy: " + ((int)(ab.enegy_level * 100)).ToString() + " %";
-            int state = ab.state;
+            txt_health.text = "Health: " + ((int)(ant.health_level * 100)).ToString() + " %";
+            txt_enegy.text = "Energy: " + ((int)(ant.enegy_level * 100)).ToString() + " %";
+            int state = ant.state;
 
-            if (ab.caste == 1)
+            if (ant.caste == AntData.CASTE.worker)
             {
                 txt_caste.text = "Caste: nest worker";
             }
@@ -461,21 +455,21 @@ public class Player_Brain : MonoBehaviour
             {
                 txt_caste.text = "Caste: scout";
             }
-            ab.interrupt_turn_to(this.gameObject, 10f);
+            ant.interrupt_turn_to(this.gameObject, 10f);
 
-            if (state == 1)
+            if (state == State.wander)
             {
                 txt_state.text = "Status: walking around and searching for food...";
             }
-            else if (state == 2)
+            else if (state == State.navigate_to_place)
             {
                 txt_state.text = "Status: follow trace...";
             }
-            else if (state == 15)
+            else if (state == State.walk_around)
             {
                 txt_state.text = "Status: patrolling and guarding...";
             }
-            else if (state == 2)
+            else if (state == State.navigate_to_place)
             {
                 txt_state.text = "Status: follow trace...";
             }
@@ -484,14 +478,14 @@ public class Player_Brain : MonoBehaviour
                 txt_state.text = "Status: sleeping...";
             }
             // The queen check runs last so it overrides the caste and state text set above.
-            if (ab.GetComponent<Ant_Queen_Brain>() != null)
+            if (ant.GetComponent<Ant_Queen_Brain>() != null)
             {
                 txt_caste.text = "QUEEN";
                 txt_state.text = "Status: laying eggs...";
             
             }
 
-            if (ab.is_following_player == true)
+            if (ant.is_following_player == true)
             {
                 txt.text = "Unfollow";
             }
@@ -657,19 +651,15 @@ public class Player_Brain : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends only the first ant that is idle or in state 18 to dig.
+    /// Sends only the first ant that is idle or sleeping to dig.
     /// </summary>
     public void get_ants_for_grubing()
     {
-        foreach(Ant_Brain a in colony.nest_ant)
+        foreach(Ant_Brain ant in colony.nest_ant)
         {
-            Ant_Brain b = a.GetComponent<Ant_Brain>();
-            if (b.state == 18 || !b.is_busy())
+            if (ant.state == State.sleep || !ant.is_busy())
             {
-                GameObject obj = new GameObject();
-                obj.transform.position = transform.position + transform.forward*2f;
-                a.GetComponent<Ant_Brain>().go_for_digging(focused_object, transform);
-                Destroy(obj);
+                ant.go_for_digging(focused_object, transform);
                 break;
             }
         }
@@ -720,16 +710,16 @@ public class Player_Brain : MonoBehaviour
             {
                 if (other.tag == "obj" || other.tag == "dirt" || other.GetComponent<Grabable_Object>())
                 {
-                    float mgd = minimal_garb_distance;
+                    float focus_distance = minimal_garb_distance;
                     if (other.tag == "dirt")
                     {
                         // Dirt gets a wider focus range of 10 so digging is not cancelled while
                         // the dig effect plays.
-                        mgd = 10;
+                        focus_distance = 10;
                     }
 
                     current_focus_button = mandibel_button;
-                    set_on_focus_object(other.gameObject, mgd, mandibel_button);
+                    set_on_focus_object(other.gameObject, focus_distance, mandibel_button);
                 }
                 else if (other.tag == "food_source")
                 {
@@ -768,7 +758,7 @@ public class Player_Brain : MonoBehaviour
         }
 
     }
-    private IEnumerator grab(float i)
+    private IEnumerator grab(float delay)
     {
         
         if (!attack_effect.isPlaying)
@@ -777,7 +767,7 @@ public class Player_Brain : MonoBehaviour
         }
         
         print(Time.time);
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
 
         mover.is_stop = false;
         if (current_object_in_mandibuala == null)
@@ -809,16 +799,16 @@ public class Player_Brain : MonoBehaviour
         print(Time.time);
 
     }
-    private IEnumerator grab_empty(float i)
+    private IEnumerator grab_empty(float delay)
     {
         if (!attack_effect.isPlaying)
         {
             attack_effect.Play();
         }
        
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         mover.is_stop = false;
-        if (i == 1f)
+        if (delay == 1f)
         {
             GameObject obj = Instantiate(ant_acit_effect);
             obj.transform.position = transform.forward * 1.5f + transform.position;
@@ -826,13 +816,13 @@ public class Player_Brain : MonoBehaviour
         }
 
     }
-    private IEnumerator release(float i)
+    private IEnumerator release(float delay)
     {
         if (!attack_effect.isPlaying)
         {
             attack_effect.Play();
         }
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         mover.is_stop = false;
         // Release mirrors grab: the load is unparented, its reservation is cleared and physics
         // comes back on.
@@ -886,8 +876,6 @@ public class Player_Brain : MonoBehaviour
             // 0.5, 0.25; at 0.25 the load is removed from the colony and dropped, so two bites use
             // it up.
             current_object_in_mandibuala.GetComponent<Grabable_Object>().enegy_amount -= current_object_in_mandibuala.GetComponent<Grabable_Object>().enegy_amount*0.5f;
-            float val = current_object_in_mandibuala.GetComponent<Grabable_Object>().enegy_amount;
-            float prot_val = current_object_in_mandibuala.GetComponent<Grabable_Object>().protein_amout;
 
             if (feed_object != null)
             {
@@ -932,9 +920,9 @@ public class Player_Brain : MonoBehaviour
 
         consume_button.interactable = true;
     }
-    private IEnumerator eat(float i)
+    private IEnumerator eat(float delay)
     {
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         mover.is_stop = false;
         if (current_object_in_mandibuala == null)
         {
@@ -953,9 +941,9 @@ public class Player_Brain : MonoBehaviour
 
         }
     }
-    private IEnumerator attack(float i)
+    private IEnumerator attack(float delay)
     {
-		yield return new WaitForSeconds(i);
+		yield return new WaitForSeconds(delay);
 
         if (!attack_effect.isPlaying)
         {
@@ -970,7 +958,7 @@ public class Player_Brain : MonoBehaviour
             focused_object.GetComponent<Insect_Brain>().recieve_damage(0.1f);
         }
         
-        if (i == 1f)
+        if (delay == 1f)
         {
             GameObject obj = Instantiate(ant_acit_effect);
             obj.transform.position = transform.forward * 1.5f + transform.position;
@@ -979,14 +967,14 @@ public class Player_Brain : MonoBehaviour
         mover.is_stop = false;
 
     }
-    private IEnumerator grub(float i)
+    private IEnumerator grub(float delay)
     {
 
         if (!attack_effect.isPlaying)
         {
             attack_effect.Play();
         }
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         mover.is_stop = false;
         is_grubing = false;
         Destroy(current_effect);
@@ -1038,9 +1026,9 @@ public class Player_Brain : MonoBehaviour
         infodiagtxt.text =txt;
     }
 
-    private IEnumerator lay_egg(float i)
+    private IEnumerator lay_egg(float delay)
     {
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         mover.is_stop = false;
         GameObject obj = Instantiate(egg_prefab);
         obj.GetComponent<Egg>().is_prefab = false;
@@ -1048,9 +1036,9 @@ public class Player_Brain : MonoBehaviour
 
     }
 
-    public IEnumerator set_pheromon(float i, string info)
+    public IEnumerator set_pheromon(float delay, string info)
     {
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(delay);
         
         // A non-empty info marks a digging trail: the offset distance drops to 1 and the aimed
         // point is 16 units ahead. Otherwise the point alternates between the current and the
@@ -1076,24 +1064,24 @@ public class Player_Brain : MonoBehaviour
 
     public void create_perhomon(Vector3 pointer, string info)
     {
-        GameObject p;
+        GameObject new_pheromon;
         if(current_destination_index == 0)
-            p = Instantiate(pheromon);
-        else p = Instantiate(pheromon2);
+            new_pheromon = Instantiate(pheromon);
+        else new_pheromon = Instantiate(pheromon2);
             
         // The spawn position is always the player's own position; the pointer argument and the
         // stored old destination are never read here, so the trail marks where the ant stands.
-        p.transform.position =transform.position;
+        new_pheromon.transform.position =transform.position;
         // Index 0 in dest_list is the zero vector added in Start, so index 0 gives a free-heading
         // marker that points along the ant's facing; any other index pins the marker to that
         // stored destination.
         if(current_destination_index == 0)
-            p.GetComponent<Pheromon>().pointer_direction = transform.forward;
-        else p.GetComponent<Pheromon>().pointer_static = dest_list[current_destination_index];
-        p.GetComponent<Pheromon>().life_time = pheromon_life_time;
+            new_pheromon.GetComponent<Pheromon>().pointer_direction = transform.forward;
+        else new_pheromon.GetComponent<Pheromon>().pointer_static = dest_list[current_destination_index];
+        new_pheromon.GetComponent<Pheromon>().life_time = pheromon_life_time;
         // Info is always stored empty, so the "grub" label passed from pheromon_button_clicked
         // never reaches the marker.
-        p.GetComponent<Pheromon>().info = "";
+        new_pheromon.GetComponent<Pheromon>().info = "";
 
     }
 

@@ -32,7 +32,7 @@ public class Player_Movement : MonoBehaviour {
     private Player_Brain playerbrain;
 	private bool is_flying;
 	private bool fly_up_ok;
-    public Vector3 loacl_scale;
+    public Vector3 local_position;
 	public bool fly_down_ok;
 
     void BindPlayerAxes( float x, float y, TouchControlsKit.ETouchPhase tPhase ) { if (is_stop != true) MoveCharacter(y,x); }
@@ -50,7 +50,7 @@ public class Player_Movement : MonoBehaviour {
 	void Start () {
 		controller = GetComponent<CharacterController>();
 		playerbrain = GetComponent<Player_Brain>();
-        loacl_scale = this.transform.localPosition;
+        local_position = this.transform.localPosition;
 
     }
 	void Update(){
@@ -142,11 +142,10 @@ public class Player_Movement : MonoBehaviour {
 	void MoveCharacter(float vertical, float horizontal) {
 		
         moveDirection = new Vector3(0, 0, vertical);
-		float local_horizontal = horizontal;
 
 		// Input below 0.1 on both axes counts as idle, which sets the idle pose or the airborne
 		// pose.
-		if(Mathf.Abs(local_horizontal) >= 0.1f || Mathf.Abs(moveDirection.z) >= 0.1f){
+		if(Mathf.Abs(horizontal) >= 0.1f || Mathf.Abs(moveDirection.z) >= 0.1f){
 		if (controller.isGrounded == false) {
 
 			float distance = 1000;
@@ -190,7 +189,7 @@ public class Player_Movement : MonoBehaviour {
         }
 		// The turn rate is horizontal × speed × 30 degrees per second. For example, 1 × 7 × 30
 		// gives 210.
-		transform.Rotate (new Vector3(0,(local_horizontal*Time.deltaTime*speed)*30,0));
+		transform.Rotate (new Vector3(0,(horizontal*Time.deltaTime*speed)*30,0));
 		// Gravity goes back to 20 whenever the character is grounded, so the value 100 lasts only
 		// while airborne after a flight call.
 		if (is_flying == true && controller.isGrounded == false) {

@@ -36,12 +36,12 @@ public class Spawner : MonoBehaviour {
     {
 
 		for (int i = 0; i < N; i++) {
-			GameObject temp = Instantiate (prefab) as GameObject;
+			GameObject spawned = Instantiate (prefab);
 
 
 			if (is_generator == false) {
 				// Places the object at the terrain height directly under the spawner.
-				temp.transform.position = new Vector3 (this.transform.position.x, terrain.SampleHeight (this.transform.position), this.transform.position.z);
+				spawned.transform.position = new Vector3 (this.transform.position.x, terrain.SampleHeight (this.transform.position), this.transform.position.z);
 			} else {
 				// Offsets range from minus the x size up to the z size. For example, a sphere 10
 				// wide gives −10 to 10.
@@ -49,17 +49,17 @@ public class Spawner : MonoBehaviour {
 
 				float local_z = Random.Range (-col.bounds.size.x, col.bounds.size.z);
 
-				temp.transform.position = new Vector3 (this.transform.position.x, terrain.SampleHeight (this.transform.position), this.transform.position.z);
+				spawned.transform.position = new Vector3 (this.transform.position.x, terrain.SampleHeight (this.transform.position), this.transform.position.z);
 
-				temp.transform.position += new Vector3 (local_x, 0, local_z);
+				spawned.transform.position += new Vector3 (local_x, 0, local_z);
 
 				// Samples the height again at the shifted spot so the object sits on the terrain
 				// there.
-				temp.transform.position = new Vector3 (temp.transform.position.x, terrain.SampleHeight (temp.transform.position), temp.transform.position.z);
+				spawned.transform.position = new Vector3 (spawned.transform.position.x, terrain.SampleHeight (spawned.transform.position), spawned.transform.position.z);
 			}
 
-			if (temp.GetComponent<Insect_Brain> () != null) {
-				temp.GetComponent<Insect_Brain> ().is_prefab = false;
+			if (spawned.GetComponent<Insect_Brain> () != null) {
+				spawned.GetComponent<Insect_Brain> ().is_prefab = false;
 			}
 		}
 

@@ -112,13 +112,13 @@ public class UI_Controller : MonoBehaviour {
 
         int i = 0;
 		foreach (FileInfo f in saves) {
-			GameObject item = Instantiate (saves_btn) as GameObject;
+			GameObject item = Instantiate (saves_btn);
 			item.transform.parent = saves_content.transform;
 			item.GetComponent<Select_Save>().ui= this;
 			item.GetComponent<Select_Save>().i= i;
 			item.GetComponent<Button>().transform.localScale = new Vector3 (1, 1, 1);
-			string temp = f.Name;
-			item.gameObject.transform.GetChild (0).GetComponent<Text> ().text = temp.Replace("_savegame.dat","");
+			string file_name = f.Name;
+			item.gameObject.transform.GetChild (0).GetComponent<Text> ().text = file_name.Replace("_savegame.dat","");
 			i++;
 		}
 		// When there are no saves, the new-game panel opens instead of the list.
@@ -151,9 +151,9 @@ public class UI_Controller : MonoBehaviour {
 
 		info.save_path = Application.persistentDataPath + "/" + saves [i].Name;
 		start_game.interactable = true;
-		string temp = saves [i].Name;
-		txt_save_name.text = temp.Replace("_savegame.dat","");
-		txt_selected_game.text = "Play " + temp.Replace("_savegame.dat","");
+		string file_name = saves [i].Name;
+		txt_save_name.text = file_name.Replace("_savegame.dat","");
+		txt_selected_game.text = "Play " + file_name.Replace("_savegame.dat","");
 		info.new_game = false;
 
 		for (int j = 1; j < saves_content.transform.childCount; j++) {

@@ -11,7 +11,6 @@ using UnityEngine;
 public class Wasp : MonoBehaviour
 {
     private Animator wasp;
-    IEnumerator coroutine;
 
     // Start is called before the first frame update
     void Start()

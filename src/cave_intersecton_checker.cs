@@ -25,8 +25,8 @@ public class cave_intersecton_checker : MonoBehaviour
         Debug.Log("init");
 
         builder = builder_panel.current_dock.GetComponent<Build_Initiator>();
-        bool collider = !builder.check_collison(builder_panel.cave_types[cave_type], builder_panel.nest, builder_panel.m_LayerMask,check_scale_modifier);
-        btn.interactable = collider;
+        bool can_build = !builder.check_collison(builder_panel.cave_types[cave_type], builder_panel.nest, builder_panel.m_LayerMask,check_scale_modifier);
+        btn.interactable = can_build;
 
     }
 
