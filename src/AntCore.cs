@@ -27,8 +27,8 @@ public class AntCore
     private Vector3 nest_pos;
     private float Maxx = 1000;
     float Minx;
-    private float Maxy = 1000;
-    float Miny;
+    private float Maxz = 1000;
+    float Minz;
 
     // state-walkaraound
     protected int state_walk_around = 0;
@@ -78,8 +78,8 @@ public class AntCore
         this.nest_pos = colony.nest_entrance_pos;
         this.Minx = colony.terrain_area_x.x;
         this.Maxx = colony.terrain_area_x.y;
-        this.Miny = colony.terrain_area_z.x; ;
-        this.Maxy = colony.terrain_area_z.y;
+        this.Minz = colony.terrain_area_z.x; ;
+        this.Maxz = colony.terrain_area_z.y;
     }
 
     public void perfom_stop()
@@ -132,7 +132,6 @@ public class AntCore
             }
             else
             {
-                Vector3 dir = Vector3.Normalize(target - ant.transform.position);
 
                 //tranlsation	
                 Vector3 movementDirection = this.ant.transform.forward;
@@ -305,7 +304,6 @@ public class AntCore
             }
             else
             {
-                Vector3 dir = Vector3.Normalize(target - ant.transform.position);
 
                 //tranlsation	
                 Vector3 movementDirection = ant.transform.forward;
@@ -335,7 +333,6 @@ public class AntCore
         Vector3 target = new Vector3(pos_dest.x, 0, pos_dest.z);
         Vector3 ant_pos = new Vector3(ant.transform.position.x, 0, ant.transform.position.z);
 
-        Vector3 dir = Vector3.Normalize(target - ant.transform.position);
 
         //tranlsation	
         Vector3 movementDirection = ant.transform.forward;
@@ -539,7 +536,7 @@ public class AntCore
     protected Vector3 selct_random_dest()
     {
         float newX = nest_pos.x + UnityEngine.Random.Range(Minx, Maxx);
-        float newZ = nest_pos.z + UnityEngine.Random.Range(Miny, Maxy);
+        float newZ = nest_pos.z + UnityEngine.Random.Range(Minz, Maxz);
         float newY = terrain.SampleHeight(new Vector3(newX, 0, newZ));
 
         return new Vector3(newX, newY, newZ);

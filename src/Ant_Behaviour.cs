@@ -7,39 +7,38 @@ using static AntData;
 /// </summary>
 public class Ant_Behaviour : MonoBehaviour
 {
-    protected Ant_Brain a;
-    protected Ant_Brain ant { get { return a; } set { a = value; } }
+    protected Ant_Brain ant;
     bool first_timer;
     protected bool look_for_pheromon;
-    public virtual void init_ant_brain(Ant_Brain a)
+    public virtual void init_ant_brain(Ant_Brain ant)
     {
-        this.a = a;
+        this.ant = ant;
     }
 
     public virtual void Idle()
     {
-        if(a.caste == a.caste_vgl)
+        if(ant.caste == ant.caste_vgl)
         {
 
             // The first Idle call of a matching-caste ant always walks around; later calls with
             // nothing queued rest 30 to 60 seconds nine times in ten, and an ant with queued
             // orders (even while it wanders) walks around after them.
-            if (first_timer && a.state_list.Count == 0)
+            if (first_timer && ant.state_list.Count == 0)
             {
 
                 if (Random.Range(0f, 1f) <= 0.9f)
                 {
-                    a.stop();
-                    a.Sleep(Random.Range(30f, 60f));
+                    ant.stop();
+                    ant.Sleep(Random.Range(30f, 60f));
                     // Queues another Idle after the rest so the ant keeps cycling between resting
                     // and wandering.
-                    a.Idle();
+                    ant.Idle();
 
                 }
                 else
                 {
 
-                    a.walk_around();
+                    ant.walk_around();
 
                 }
 
@@ -47,7 +46,7 @@ public class Ant_Behaviour : MonoBehaviour
             else
             {
 
-                a.walk_around();
+                ant.walk_around();
 
 
             }
@@ -56,7 +55,7 @@ public class Ant_Behaviour : MonoBehaviour
         else
         {
 
-            a.walk_around();
+            ant.walk_around();
 
 
         }
@@ -66,8 +65,8 @@ public class Ant_Behaviour : MonoBehaviour
     public virtual void walk_around_in_nest()
     {
 
-        a.go_to(a.pick_nest_chamber(10f), 5f);
-        a.Idle();
+        ant.go_to(ant.pick_nest_chamber(10f), 5f);
+        ant.Idle();
     }
 
     public virtual void decide_to_change_caste()
@@ -78,46 +77,46 @@ public class Ant_Behaviour : MonoBehaviour
     public virtual void See_food(Food_Source food_souce )
     {
         // An ant following a trail may drop it for food it sees, even while busy.
-        if (!a.is_busy() || look_for_pheromon)
+        if (!ant.is_busy() || look_for_pheromon)
         {
 
             look_for_pheromon = false;
-            a.stop();
-            a.go_to(food_souce.transform.position, 10f);
+            ant.stop();
+            ant.go_to(food_souce.transform.position, 10f);
             // Lays a trail from the food to the food chamber, then stops it before dropping the
             // load.
-            a.eat_take_food( food_souce);
-            a.start_pheromon_creater(40f);
-            a.current_destiantion_object = food_souce.gameObject;
-            a.go_to(a.colony.food_chamber.position, 10f);
-            a.stop_pheromon_creater();
-            a.release_mandibuale();
-            a.go_to( a.colony.nest_entrance_pos, 10f);
-            a.Idle();
+            ant.eat_take_food( food_souce);
+            ant.start_pheromon_creater(40f);
+            ant.current_destiantion_object = food_souce.gameObject;
+            ant.go_to(ant.colony.food_chamber.position, 10f);
+            ant.stop_pheromon_creater();
+            ant.release_mandibuale();
+            ant.go_to( ant.colony.nest_entrance_pos, 10f);
+            ant.Idle();
         }
     }
 
     public virtual void see_dirt_piece(GameObject dirt_pice)
     {
         // Grooming ants may be pulled away to carry dirt; other busy states are not interrupted.
-        if(!a.is_busy() || a.state == AI_STATE.grooming)
+        if(!ant.is_busy() || ant.state == AI_STATE.grooming)
         {
-            a.caste_vgl = CASTE.worker;
-            a.reset_brain();
-            a.stop();
-            a.get_grabbale_object(dirt_pice);
-            a.go_to(a.colony.nest_entrance.transform.position, 10f);
-            a.release_mandibuale();
+            ant.caste_vgl = CASTE.worker;
+            ant.reset_brain();
+            ant.stop();
+            ant.get_grabbale_object(dirt_pice);
+            ant.go_to(ant.colony.nest_entrance.transform.position, 10f);
+            ant.release_mandibuale();
         }
     }
 
     public virtual void See_other_Ant(GameObject other)
     {
-        if (!a.is_busy())
+        if (!ant.is_busy())
         {
-            a.reset_brain();
-            a.Look_at_point(other.transform.position, 3f);
-            a.Idle();
+            ant.reset_brain();
+            ant.Look_at_point(other.transform.position, 3f);
+            ant.Idle();
 
         }
 
@@ -125,7 +124,7 @@ public class Ant_Behaviour : MonoBehaviour
 
     public virtual void Detect_pheromon(Pheromon pheromon)
     {
-        if (!a.is_busy() || look_for_pheromon)
+        if (!ant.is_busy() || look_for_pheromon)
         {
 
          
@@ -133,19 +132,19 @@ public class Ant_Behaviour : MonoBehaviour
             // non-zero direction, walking 5 units along it from the pheromone.
             if (pheromon.targetObject != null)
             {
-                a.stop();
-                a.naviagte_distance = 0.6f;
+                ant.stop();
+                ant.naviagte_distance = 0.6f;
                 look_for_pheromon = true;
-                a.go_to(pheromon.get_pointer_pos(), 1f);
+                ant.go_to(pheromon.get_pointer_pos(), 1f);
             }
             else
             {
                 if (pheromon.pointer_direction != new Vector3(0, 0, 0))
                 {
-                    a.stop();
-                    a.naviagte_distance = 1f;
-                    a.go_to(pheromon.transform.position,1f);
-                    a.go_to(pheromon.transform.position + pheromon.getPointerDirection()*5, 1f);
+                    ant.stop();
+                    ant.naviagte_distance = 1f;
+                    ant.go_to(pheromon.transform.position,1f);
+                    ant.go_to(pheromon.transform.position + pheromon.getPointerDirection()*5, 1f);
 
                     look_for_pheromon = true;
                 }
@@ -155,25 +154,25 @@ public class Ant_Behaviour : MonoBehaviour
     
     public virtual void Detect_enemy(GameObject insect)
     {
-        if (!a.is_busy() || look_for_pheromon)
+        if (!ant.is_busy() || look_for_pheromon)
         {
 
             // Fighting ends trail following, so later pheromones only redirect it once it is idle
             // again.
             look_for_pheromon = false;
-            a.set_pheromon_to_enemy(insect);
-            a.stop();
-            a.attack_enemy(insect);
-            a.Idle();
+            ant.set_pheromon_to_enemy(insect);
+            ant.stop();
+            ant.attack_enemy(insect);
+            ant.Idle();
 
         }
     }
 
-    public virtual void Recive_Order_to_Partrol(float d)
+    public virtual void Recive_Order_to_Partrol(float range)
     {
-        a.stop();
-        a.partrol(d);
-        a.Idle();
+        ant.stop();
+        ant.partrol(range);
+        ant.Idle();
     }
     
     /// <summary>
@@ -181,22 +180,22 @@ public class Ant_Behaviour : MonoBehaviour
     /// </summary>
     public void see_grub_place(GameObject dirt_block)
     {
-        a.caste_vgl = CASTE.worker;
+        ant.caste_vgl = CASTE.worker;
         Debug.Log("b");
-        a.reset_brain();
-        a.stop();
-        a.grub(dirt_block, 5f);
-        a.naviagte_distance = 5f;
-        a.go_to(a.colony.nest_entrance_pos, 5f);
-        a.release_mandibuale();
-        a.Idle();
+        ant.reset_brain();
+        ant.stop();
+        ant.grub(dirt_block, 5f);
+        ant.naviagte_distance = 5f;
+        ant.go_to(ant.colony.nest_entrance_pos, 5f);
+        ant.release_mandibuale();
+        ant.Idle();
         look_for_pheromon = false;
-        a.is_looking = false;
+        ant.is_looking = false;
     }
 
     public virtual void recive_order( string order)
     {
-        if (!a.is_busy())
+        if (!ant.is_busy())
         {
             switch (order)
             {
@@ -221,20 +220,20 @@ public class Ant_Behaviour : MonoBehaviour
     {
        
 
-        a.caste_vgl = CASTE.worker;
-        a.reset_brain();
-        a.stop();
-        a.naviagte_distance = 0.3f;
+        ant.caste_vgl = CASTE.worker;
+        ant.reset_brain();
+        ant.stop();
+        ant.naviagte_distance = 0.3f;
         // Stands 4 units in front of the player.
-        a.go_to(player_pos.position + player_pos.transform.forward * 4, 1.4f);
-        a.is_looking = true;
+        ant.go_to(player_pos.position + player_pos.transform.forward * 4, 1.4f);
+        ant.is_looking = true;
 
     }
 
     public void got_to_new_pos( Vector3 pos)
     {
-        a.reset_brain();
-        a.go_to(pos,5f);
+        ant.reset_brain();
+        ant.go_to(pos,5f);
     }
 
 
@@ -243,28 +242,28 @@ public class Ant_Behaviour : MonoBehaviour
 
         // Takes the first unreserved food item and reserves it so that other ants fed the same
         // call skip it; null entries are skipped.
-        for (int c = 0; c < a.colony.food.Count; c++)
+        for (int c = 0; c < ant.colony.food.Count; c++)
         {
 
-            if(a.colony.food[c]!=null)
+            if(ant.colony.food[c]!=null)
             {
-                if (a.colony.food[c].GetComponent<Grabable_Object>().is_reservated == false)
+                if (ant.colony.food[c].GetComponent<Grabable_Object>().is_reservated == false)
                 {
 
-                    a.caste_vgl = CASTE.worker;
-                    a.reset_brain();
-                    a.stop();
+                    ant.caste_vgl = CASTE.worker;
+                    ant.reset_brain();
+                    ant.stop();
 
                  
-                    GameObject cObj = a.colony.food[c];
-                    cObj.GetComponent<Grabable_Object>().is_reservated = true;
+                    GameObject food_obj = ant.colony.food[c];
+                    food_obj.GetComponent<Grabable_Object>().is_reservated = true;
 
-                    a.go_to(a.colony.food_chamber.position, 3.1f);
-                    a.grab_object(cObj);
-                    a.go_to(obj.transform.position, 3.1f);
-                    a.feed(obj);
+                    ant.go_to(ant.colony.food_chamber.position, 3.1f);
+                    ant.grab_object(food_obj);
+                    ant.go_to(obj.transform.position, 3.1f);
+                    ant.feed(obj);
 
-                    Debug.Log(a.state_list);
+                    Debug.Log(ant.state_list);
                     break;
                 }
             }
@@ -272,27 +271,27 @@ public class Ant_Behaviour : MonoBehaviour
         
         }
         // Idle is queued whether or not any food was found.
-        a.Idle();
+        ant.Idle();
     
     }
 
     public virtual void feed_player( GameObject player)
     {
-        a.caste_vgl = CASTE.worker;
-        a.reset_brain();
-        a.follow_loop = false;
-        a.feed_other_ant(  player,3f, player.transform.forward * 2.7f, a.eat_time);
-        a.Idle();
+        ant.caste_vgl = CASTE.worker;
+        ant.reset_brain();
+        ant.follow_loop = false;
+        ant.feed_other_ant(  player,3f, player.transform.forward * 2.7f, ant.eat_time);
+        ant.Idle();
     }
 
     public virtual void see_player(GameObject player)
     {
 
-        if (!a.is_busy())
+        if (!ant.is_busy())
         {
-            a.caste_vgl = CASTE.worker;
-            a.stop();
-            a.turn_to(player, 4f);
+            ant.caste_vgl = CASTE.worker;
+            ant.stop();
+            ant.turn_to(player, 4f);
          
         }
 
@@ -300,24 +299,24 @@ public class Ant_Behaviour : MonoBehaviour
 
     public virtual void follow_player(GameObject player)
     {
-        a.caste_vgl = CASTE.worker;
-        a.reset_brain();
-        a.stop();
-        a.follow_loop = true;
-        a.is_following_player = true;
-        a.go_to_living_object(player, 4f);
-        a.Idle();
+        ant.caste_vgl = CASTE.worker;
+        ant.reset_brain();
+        ant.stop();
+        ant.follow_loop = true;
+        ant.is_following_player = true;
+        ant.go_to_living_object(player, 4f);
+        ant.Idle();
 
     }
 
     public virtual void guard_queen() {
 
-        a.stop();
-        a.follow_loop = true;
-        a.is_following_player = true;
+        ant.stop();
+        ant.follow_loop = true;
+        ant.is_following_player = true;
 
-        a.go_to_living_object(a.colony.ant_queen.gameObject, 4f);
-        a.Idle();
+        ant.go_to_living_object(ant.colony.ant_queen.gameObject, 4f);
+        ant.Idle();
 
 
     }
@@ -329,39 +328,39 @@ public class Ant_Behaviour : MonoBehaviour
 
     public virtual void check_health_params()
     {
-        if (a.caste != CASTE.worker)
+        if (ant.caste != CASTE.worker)
         {
             return;
         }
 
         // Below -0.1 health the ant dies and no energy check follows; only workers are checked.
-        if ( a.health_level <= -0.1f)
+        if ( ant.health_level <= -0.1f)
         {
-            a.Die();
+            ant.Die();
             return;
         }
 
         // An idle worker with no energy rests 5 seconds in the nest, recharges, then returns to
         // the entrance.
-        if ( a.enegy_level <= 0f)
+        if ( ant.enegy_level <= 0f)
         {
-            if (!a.is_busy())
+            if (!ant.is_busy())
             {
-                if (a.caste == CASTE.worker)
+                if (ant.caste == CASTE.worker)
                 {
 
-                    a.stop();
-                    a.go_to(a.colony.nest_pos, 10f);
+                    ant.stop();
+                    ant.go_to(ant.colony.nest_pos, 10f);
 
-                    a.Sleep(5f);
+                    ant.Sleep(5f);
 
 
                     
-                    a.charge(1f,true);
+                    ant.charge(1f,true);
 
 
-                    a.go_to(a.colony.nest_entrance_pos, 10f);
-                    a.Idle();
+                    ant.go_to(ant.colony.nest_entrance_pos, 10f);
+                    ant.Idle();
 
                 }
                 

@@ -78,7 +78,7 @@ public class Ant_Brain : MonoBehaviour
     protected float minimal_distance_to_living_object = 16f;
 
     protected AntCore ant_core;
-    protected Ant_Behaviour ant_brain;
+    protected Ant_Behaviour ant_behaviour;
 
     [HideInInspector]
     public float naviagte_distance = 10f;
@@ -97,13 +97,13 @@ public class Ant_Brain : MonoBehaviour
     public float enegy_loss_per_intervall = 0.1f;
     public float power_loss_per_intervall = 0.2f;
 
-    public int caste_vgl = 1;
+    public int caste_vgl = AntData.CASTE.worker;
 
     protected Carrying_Object carryer;
 
     public bool is_updating;
     public bool is_At;
-    public int test;
+    public int attack_state;
     [HideInInspector]
     public bool is_following_player;
 
@@ -140,8 +140,8 @@ public class Ant_Brain : MonoBehaviour
         // which of its actions to call each frame.
         ant_core = new AntCore(nav_agent, animator, terrain, gameObject, colony, render_obj);
 
-        ant_brain = GetComponent<Ant_Behaviour>();
-        ant_brain.init_ant_brain(this);
+        ant_behaviour = GetComponent<Ant_Behaviour>();
+        ant_behaviour.init_ant_brain(this);
 
         // Toggling the agent makes it try once more to snap onto the NavMesh.
         if(!nav_agent.isOnNavMesh)
@@ -171,15 +171,15 @@ public class Ant_Brain : MonoBehaviour
 
     }
 
-    public void set_caste(int i)
+    public void set_caste(int new_caste)
     {
-        caste = i;
+        caste = new_caste;
 
         if (caste == 0)
         {
             colony.fouragier_ant.Add(this);
         }
-        else if (caste == 1)
+        else if (caste == AntData.CASTE.worker)
         {
             colony.nest_ant.Add(this);
             current_destination = pick_nest_chamber(0.0f);
@@ -193,16 +193,16 @@ public class Ant_Brain : MonoBehaviour
     /// For a queen nothing is added to the colony caste lists, but a caste 1 queen still gets a
     /// nest chamber as her first destination.
     /// </summary>
-    public void set_caste(int i, bool isqueen)
+    public void set_caste(int new_caste, bool isqueen)
     {
-        caste = i;
+        caste = new_caste;
         if (isqueen == false)
         {
             if (caste == 0)
             {
                 colony.fouragier_ant.Add(this);
             }
-            else if (caste == 1)
+            else if (caste == AntData.CASTE.worker)
             {
                 colony.nest_ant.Add(this);
                 
@@ -258,7 +258,7 @@ public class Ant_Brain : MonoBehaviour
                     }
                 }
 
-                if (caste == 1)
+                if (caste == AntData.CASTE.worker)
                 {
                     is_At = false;
                     ant_core.navigate_to_postion(current_destination, 4.0f);
@@ -693,7 +693,7 @@ public class Ant_Brain : MonoBehaviour
 
         }
         // Runs even when is_updating is false.
-        test = ant_core.state_attack;
+        attack_state = ant_core.state_attack;
         
     }
 
@@ -712,7 +712,7 @@ public class Ant_Brain : MonoBehaviour
             water_level -= 0.1f;
             enegy_level -= enegy_loss_per_intervall;
             power_level -= power_loss_per_intervall;
-            ant_brain.check_health_params();
+            ant_behaviour.check_health_params();
             update_params_timer = update_params_time + Random.Range(-0.5f, 0.5f);
 
 
@@ -774,7 +774,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void decide_to_change_cast()
     {
-        ant_brain.decide_to_change_caste();
+        ant_behaviour.decide_to_change_caste();
     }
 
     /// <summary>
@@ -788,7 +788,7 @@ public class Ant_Brain : MonoBehaviour
         // reading state_list[0] afterwards relies on Idle having added at least one entry.
         if (state_list.Count == 0)
         {
-            caste_vgl = 1; 
+            caste_vgl = AntData.CASTE.worker; 
             Idle();
             state = state_list[0];
             state_list.RemoveAt(0);
@@ -849,7 +849,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void is_called_to_follow_player(GameObject player)
     {
-        ant_brain.follow_player(player);
+        ant_behaviour.follow_player(player);
     }
     public void unfollow(GameObject player)
     {
@@ -858,7 +858,7 @@ public class Ant_Brain : MonoBehaviour
     }
     public void is_called_to_feed_player(GameObject player)
     {
-        ant_brain.feed_player(player);
+        ant_behaviour.feed_player(player);
     }
 
     public void walk_around()
@@ -873,9 +873,9 @@ public class Ant_Brain : MonoBehaviour
         state_list.Add(State.grab_mandibule);
     }
 
-    public void lay_egg(float dt, float size){
+    public void lay_egg(float duration, float size){
         msg_system.Add_new_Message(2);
-        egg_timer = dt;
+        egg_timer = duration;
         egg_size = size;
         state_list.Add(State.lay_egg);
 
@@ -889,7 +889,7 @@ public class Ant_Brain : MonoBehaviour
 
     public void go_for_digging(GameObject obj, Transform pos)
     {
-        ant_brain.is_called_for_digging(obj, pos);
+        ant_behaviour.is_called_for_digging(obj, pos);
     }
 
     /// <summary>
@@ -908,10 +908,10 @@ public class Ant_Brain : MonoBehaviour
         state_list.Insert(0, State.turn_to);
     }
 
-    public void Look_at_point(Vector3 point, float dt)
+    public void Look_at_point(Vector3 point, float duration)
     {
         look_at_point = point;
-        look_at_time = dt;
+        look_at_time = duration;
         state_list.Add(State.look_at_something);
 
     }
@@ -928,10 +928,10 @@ public class Ant_Brain : MonoBehaviour
         state_list.Add(State.stop_pheromon);
     }
 
-    public void grub(GameObject grub, float duration)
+    public void grub(GameObject dirt_block, float duration)
     {
         sleep_timer = duration;
-        grub_object = grub;
+        grub_object = dirt_block;
         state_list.Add(State.grab);
     }
 
@@ -1042,42 +1042,42 @@ public class Ant_Brain : MonoBehaviour
 
     }
 
-    public void feed_other_ant(GameObject destiantion_object, float d, Vector3 base_offset, float duartion)
+    public void feed_other_ant(GameObject destiantion_object, float min_dist, Vector3 base_offset, float duartion)
     {
         this.base_offset = base_offset;
         current_destiantion_object = destiantion_object; 
-        minimal_distance_to_living_object = d;
+        minimal_distance_to_living_object = min_dist;
         sleep_timer = duartion; 
 
         state_list.Add(State.give_food);
 
     }
 
-    public void go_to(Vector3 destiantion_object, float dist)
+    public void go_to(Vector3 destination, float dist)
     {
-        destiantion_list.Add(destiantion_object);
+        destiantion_list.Add(destination);
         navigate_dist_list.Add(dist);
         state_list.Add(State.navigate_to_place);
 
 
     }
-    public void go_to_living_object(GameObject destiantion_object, float d, Vector3 base_offset)
+    public void go_to_living_object(GameObject destiantion_object, float min_dist, Vector3 base_offset)
     {
 
         this.base_offset = base_offset;
         current_destiantion_object = destiantion_object;
-        minimal_distance_to_living_object = d;
+        minimal_distance_to_living_object = min_dist;
         state_list.Add(State.navigate_to_living_object);
 
 
     }
 
-    public void go_to_living_object(GameObject destiantion_object, float d)
+    public void go_to_living_object(GameObject destiantion_object, float min_dist)
     {
 
         base_offset = new Vector3 (0, 0, 0);
         current_destiantion_object = destiantion_object;
-        minimal_distance_to_living_object = d;
+        minimal_distance_to_living_object = min_dist;
         state_list.Add(State.navigate_to_living_object);
 
 
@@ -1121,9 +1121,9 @@ public class Ant_Brain : MonoBehaviour
         // Short delay before the idle state calls update_state again, so an ant with nothing to do
         // polls the behaviour every 0.3 s.
         timer = 0.3f;
-        ant_brain.Idle();
+        ant_behaviour.Idle();
 
-        if(caste == 1)
+        if(caste == AntData.CASTE.worker)
         {
             current_destination = pick_nest_chamber(0.0f);
 
@@ -1140,12 +1140,12 @@ public class Ant_Brain : MonoBehaviour
 
     public void call_to_feed(GameObject obj)
     {
-        ant_brain.call_to_feed(obj);
+        ant_behaviour.call_to_feed(obj);
     }
 
     public void call_for_partrol(float range)
     {
-        ant_brain.Recive_Order_to_Partrol(range);
+        ant_behaviour.Recive_Order_to_Partrol(range);
     }
 
     public void partrol(float range)
@@ -1167,10 +1167,10 @@ public class Ant_Brain : MonoBehaviour
         Destroy(gameObject, 2f);
     }
 
-    public void Sleep(float sleep_time)
+    public void Sleep(float duration)
     {
         
-        sleep_timer = sleep_time;
+        sleep_timer = duration;
         state_list.Add(State.sleep);
 
 
@@ -1182,8 +1182,8 @@ public class Ant_Brain : MonoBehaviour
     /// </summary>
     public Vector3 pick_nest_chamber(float radius)
     {
-        int dest_pos = Random.Range(0, colony.nest_chambers.Count);
-        return colony.nest_chambers[dest_pos];
+        int chamber_index = Random.Range(0, colony.nest_chambers.Count);
+        return colony.nest_chambers[chamber_index];
         
     }
 
@@ -1226,14 +1226,14 @@ public class Ant_Brain : MonoBehaviour
         {
             if (col.GetComponent<Food_Source>())
             {
-                ant_brain.See_food(col.GetComponent<Food_Source>());
+                ant_behaviour.See_food(col.GetComponent<Food_Source>());
             }
 
             else if (col.GetComponent<Insect_Brain>())
             {
                 if (col.gameObject.GetComponent<Insect_Brain>().enabled == true)
                 {
-                    ant_brain.Detect_enemy(col.gameObject);
+                    ant_behaviour.Detect_enemy(col.gameObject);
                 }
 
             }
@@ -1249,7 +1249,7 @@ public class Ant_Brain : MonoBehaviour
 
             else if (col.GetComponent<Pheromon>())
             {
-                ant_brain.Detect_pheromon(col.GetComponent<Pheromon>());
+                ant_behaviour.Detect_pheromon(col.GetComponent<Pheromon>());
             }
             else if (col.GetComponent<Player_Brain>())
             {
@@ -1258,19 +1258,19 @@ public class Ant_Brain : MonoBehaviour
             
             else if (col.GetComponent<Insect_Body_Part>() && col.GetComponent<Insect_Body_Part>().insect_main_body.GetComponent<Food_Source>())
             {
-                ant_brain.See_food(col.GetComponent<Insect_Body_Part>().insect_main_body.GetComponent<Food_Source>());
+                ant_behaviour.See_food(col.GetComponent<Insect_Body_Part>().insect_main_body.GetComponent<Food_Source>());
             }
 
             else if (col.gameObject.tag == "obj" && col.GetComponent<Grabable_Object>() && col.GetComponent<Grabable_Object>().is_reservated == false && col.GetComponent<Grabable_Object>().type == "dirt")
             {
-                ant_brain.see_dirt_piece(col.gameObject);
+                ant_behaviour.see_dirt_piece(col.gameObject);
 
             }
         }
         else if (col.GetComponent<DirtBlock>())
         {
             Debug.Log("dfsdf");
-            ant_brain.see_grub_place(col.gameObject);
+            ant_behaviour.see_grub_place(col.gameObject);
         }
 
 

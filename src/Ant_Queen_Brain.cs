@@ -24,8 +24,8 @@ public class Ant_Queen_Brain : Ant_Brain
         this.ant_core = new AntCore(nav_agent, animator, terrain, this.gameObject, colony, this.render_obj);
 
         this.collider = GetComponent<CapsuleCollider>();
-        this.ant_brain = GetComponent<Ant_Behaviour_Queen>();
-        this.ant_brain.init_ant_brain(this);
+        this.ant_behaviour = GetComponent<Ant_Behaviour_Queen>();
+        this.ant_behaviour.init_ant_brain(this);
 
         //==========  PARAM INIT =============
         // Tries once more to land the agent on the NavMesh.
@@ -45,7 +45,7 @@ public class Ant_Queen_Brain : Ant_Brain
 
     public void call_for_new_queen_pos(Vector3 pos)
     {
-        this.ant_brain.got_to_new_pos(pos);
+        this.ant_behaviour.got_to_new_pos(pos);
     }
     protected override void Update()
     {

@@ -29,8 +29,8 @@ public class Insect_Brain : Ant_Brain
 
         this.insect_core = new Insect_Core(nav_agent, animator, terrain, this.gameObject, colony, this.render_obj);
 
-        this.ant_brain = GetComponent<Insect_Behaviour>();
-        this.ant_brain.init_ant_brain(this);
+        this.ant_behaviour = GetComponent<Insect_Behaviour>();
+        this.ant_behaviour.init_ant_brain(this);
 
         //==========  PARAM INIT =============
         // Toggling the agent makes it try once more to land on the NavMesh.
@@ -76,7 +76,7 @@ public class Insect_Brain : Ant_Brain
                     }
                 }
 
-                if (this.caste == 1)
+                if (this.caste == AntData.CASTE.worker)
                 {
                     this.insect_core.navigate_to_postion(this.current_destination, 4);
                     if (this.insect_core.is_at_destiantion)
@@ -266,7 +266,7 @@ public class Insect_Brain : Ant_Brain
             this.water_level -= 0.1f;
             this.enegy_level -= this.enegy_loss_per_intervall;
             this.power_level -= this.power_loss_per_intervall;
-            this.ant_brain.check_health_params();
+            this.ant_behaviour.check_health_params();
             this.update_params_timer = this.update_params_time;
         }
     }
@@ -277,14 +277,14 @@ public class Insect_Brain : Ant_Brain
         {
             if (col.GetComponent<Food_Source>())
             {
-                this.ant_brain.See_food(col.GetComponent<Food_Source>());
+                this.ant_behaviour.See_food(col.GetComponent<Food_Source>());
             }
             else
             if (col.GetComponent<Ant_Brain>() && !col.GetComponent<Insect_Brain>() || col.GetComponent<Player_Brain>())
             {
-                if (col.gameObject != null && this.ant_brain != null)
+                if (col.gameObject != null && this.ant_behaviour != null)
                 {
-                    this.ant_brain.Detect_enemy(col.gameObject);
+                    this.ant_behaviour.Detect_enemy(col.gameObject);
                 }
             }
         }
